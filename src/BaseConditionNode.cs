@@ -1,0 +1,4 @@
+public abstract class BaseConditionNode : ConversationNode
+{
+    public abstract bool IsValid();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BedsideTableExamine : HotspotAction
+{
+	public override void Trigger()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CharacterTrack : MonoBehaviour 
+{
+    public PublicConstants.Character Char;
+    public AudioSource Source;
+    public int LoopPoint;
+    public int EndPoint;
+}

@@ -1,0 +1,6 @@
+using PublicConstants;
+using UnityEngine;
+
+public class DeluxeButton : MonoBehaviour
+{
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+using System;
+using ICSharpCode.SharpZipLib;
+using ICSharpCode.SharpZipLib.Zip;
+
+//This class needs to preload and unload something, and keep it in memory until the next begins.
+//The controller will say preload this, it will preload, call it's children, and state that it has children.
+//When it is making the children load, it will provide the callback they need.
+//Each child will call the callback when it has finished loading.
+//It can count the number of callbacks and fire it's own callback when complete.
+public class DisableAgentNode : ConversationNode
+{
+	public PublicConstants.Character Char;
+	public bool Recursive;
+	
+	protected Character MyCharacter;
+
+
+	public DisableAgentNode(float D, PublicConstants.Character C)
+	{
+		Delay = D;
+		Char = C;
+	}
+	public DisableAgentNode(float D, PublicConstants.Character C, ConversationNode N)
+	{
+		Delay = D;
+		Char = C;
+		NextNode = N;
+	}
+	
+	public override void SetNextNode(ConversationNode N)
+	{
+		NextNode = N;
+	}
+
+	public override void Unload()
+	{
+		MyCharacter = null;
+		bPreloaded = false;
+	}
+	
+	protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes, bool bFF)
+	{
+		
+		MyCharacter = CharacterManager.GetInstance().GetCharacter(Char);
+		
+		PreloadingCompletes(bFF);
+		
+	}
+
+	public override void Begin ()
+	{
+			MyCharacter.GetAgent().enabled = false;
+	}
+
+	public override bool CanFinishInstantly()
+	{
+		return true;
+	}
+	public override bool IsFinishedPreloading ()
+	{
+		return true;
+	}
+
+	public override void Finish()
+	{
+	}
+	
+	public override bool Update()
+	{
+		return false;
+	}
+	
+	public override ConversationNode GetNextNode()
+	{
+		return NextNode;
+	}
+
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+public class DontDestroyMe : MonoBehaviour
+{
+	public DontDestroyMe()
+	{
+	}
+
+	private void Awake()
+	{
+		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+	}
+}

@@ -1,0 +1,95 @@
+using UnityEngine;
+using System;
+using ICSharpCode.SharpZipLib;
+using ICSharpCode.SharpZipLib.Zip;
+
+//This class needs to preload and unload something, and keep it in memory until the next begins.
+//The controller will say preload this, it will preload, call it's children, and state that it has children.
+//When it is making the children load, it will provide the callback they need.
+//Each child will call the callback when it has finished loading.
+//It can count the number of callbacks and fire it's own callback when complete.
+public class EnableAgentNode : ConversationNode
+{
+	public PublicConstants.Character Char;
+	public bool FirstTime;
+	
+	protected Character MyCharacter;
+
+
+	public EnableAgentNode(float D, PublicConstants.Character C, bool FT)
+	{
+		Delay = D;
+		Char = C;
+		FirstTime = FT;
+	}
+	public EnableAgentNode(float D, PublicConstants.Character C, bool FT, ConversationNode N)
+	{
+		Delay = D;
+		Char = C;
+		FirstTime = FT;
+		NextNode = N;
+	}
+	
+	public override void SetNextNode(ConversationNode N)
+	{
+		NextNode = N;
+	}
+
+	public override void Unload()
+	{
+		MyCharacter = null;
+		bPreloaded = false;
+	}
+	
+	protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes, bool bFF)
+	{
+		
+		MyCharacter = CharacterManager.GetInstance().GetCharacter(Char);
+		
+		PreloadingCompletes(bFF);
+		
+	}
+
+	public override void Begin ()
+	{
+		
+		NavMeshAgent Agent = MyCharacter.GetAgent();
+		
+		if(FirstTime)
+		{
+			Agent.enabled = false;
+		}
+		Agent.enabled = true;
+		
+		Agent.Warp(MyCharacter.transform.position);
+		Agent.SetDestination(MyCharacter.transform.position);
+		
+		
+		
+		
+	}
+
+	public override bool CanFinishInstantly()
+	{
+		return true;
+	}
+	public override bool IsFinishedPreloading ()
+	{
+		return true;
+	}
+
+	public override void Finish()
+	{
+	}
+	
+	public override bool Update()
+	{
+		return false;
+	}
+	
+	public override ConversationNode GetNextNode()
+	{
+		return NextNode;
+	}
+
+}

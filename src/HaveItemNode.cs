@@ -1,0 +1,115 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public class HaveItemNode : ConversationNode
+{
+    public string ItemName;
+    public PublicConstants.ItemType Item;
+    public ConversationNode TrueNode;
+    public ConversationNode FalseNode;
+    protected bool bTrueNodePreloaded;
+    protected bool bFalseNodePreloaded;
+    protected bool Result;
+
+    public HaveItemNode(float D,string IN ) : base()
+	{
+        Delay = D;
+        ItemName = IN;
+	}
+
+    public override void SetNextNode(ConversationNode N)
+	{
+
+	}
+	
+	public void SetTrueFalseNodes(ConversationNode T, ConversationNode F)
+	{
+		TrueNode = T;
+		FalseNode = F;
+	}
+
+    public override void GetProtectedChildNodeList(List<ConversationNode> L)
+    {
+if (PreloadsInstantly())
+        {
+            if (TrueNode != null) TrueNode.GetProtectedNodeList(L);
+            if (FalseNode != null) FalseNode.GetProtectedNodeList(L);
+        }
+    }
+
+    public override void GetUnloadChildren(List<ConversationNode> DoNotUnloadThese,List<ConversationNode> UnloadList)
+    {
+            if (DoNotUnloadThese.Contains(TrueNode)) return;
+            if (DoNotUnloadThese.Contains(FalseNode)) return;
+            UnloadList.Add(TrueNode);
+            if (TrueNode.PreloadsInstantly()) TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+            UnloadList.Add(FalseNode);
+            if (FalseNode.PreloadsInstantly()) FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+    }
+
+    public override void Unload()
+    {
+        bPreloaded = false;
+    }
+
+
+    public override int GetNumberofChildrenToPreload(bool bFlagsFixed)
+    {
+        if (!bFlagsFixed) return 2;
+        return 1;
+    }
+
+    protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes, bool bFF)
+    {
+        Item = PublicConstants.GetItem(ItemName);
+        PreloadingCompletes(bFF);
+    }
+
+
+    public override void Begin()
+    {
+        Result = SaveGameManager.GetInstance().GetCurrentData().DoesInventoryContain(Item);
+    }
+
+    public override bool CanFinishInstantly()
+    {
+        return true;
+    }
+
+    public override bool IsFinishedPreloading()
+    {
+        return true;
+    }
+
+    public override void Finish()
+    {
+
+    }
+
+    public override bool Update()
+    {
+        return false;
+    }
+    public override ConversationNode[] GetChildNodesToPreload(bool bFlagsFixed)
+    {
+        if (!bFlagsFixed)
+            return new ConversationNode[2] { TrueNode, FalseNode };
+        Result = SaveGameManager.GetInstance().GetCurrentData().DoesInventoryContain(Item);
+        if (Result) return new ConversationNode[1] { TrueNode };
+        return new ConversationNode[1] { FalseNode };
+    }
+
+    public override void ForceUnloadChildren()
+    {
+        if (TrueNode != null) TrueNode.ForceUnload();
+        if (FalseNode != null) FalseNode.ForceUnload();
+    }
+
+
+    public override ConversationNode GetNextNode()
+    {
+        if (Result) return TrueNode;
+        return FalseNode;
+    }
+}

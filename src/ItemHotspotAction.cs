@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class ItemHotspotAction : HotspotAction
+{
+	public PublicConstants.ItemType Item;
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+public class ItemOnItemHotspotAction : ItemHotspotAction
+{
+	public TextAsset ConversationText;
+	protected Conversation Convo;
+	
+	public void Wake()
+	{
+		StartCoroutine(ReadGraph());
+	}
+	
+	private IEnumerator ReadGraph()
+	{
+		yield return 1;
+		Convo = GraphReader.GetInstance().LoadConversation(ConversationText);
+	}
+	
+	public override void Trigger()
+	{
+		ActionQueue TheActionQueue = new ActionQueue();
+		
+		TheActionQueue.AddEvent(new ConversationActionEvent(Convo));
+		
+		ActionQueueManager.GetInstance().Begin(TheActionQueue);	
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Four shape styles, and Fill is zero and therefore the default.
+/// </summary>
+public enum MeshShapeType
+{
+	Fill,
+	Tube,
+	Box,
+	Ribbon,
+}

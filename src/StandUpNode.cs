@@ -1,0 +1,219 @@
+using System;
+using LODEnums;
+using UnityEngine;
+
+public class StandUpNode : ConversationNode
+{
+	public PublicConstants.Character Char;
+	public Character MyCharacter;
+	public string StandUpAnim;
+	public string StandPositionName;
+	public string NewIdleAnim;
+	public bool bPlayIdle;
+	public string SoundEffectName;
+	public float Volume;
+	public float SoundTriggerTime;
+
+	protected AnimationClip StandUpClip;
+	protected CharacterAnimationController AnimController;
+	protected string NameOnly;
+
+	protected Transform StandPosition;
+	protected Vector3 StartPos;
+	protected Quaternion StartRot;
+	protected Vector3 TargetPos;
+	protected Quaternion TargetRot;
+	protected float WalkLength;
+	protected bool PlayingWalk;
+	protected float CurrentTime;
+	protected bool bMaxTimeSet;
+	protected float MaxTime;
+	protected float StandUpTime;
+
+	protected AudioSource Source;
+	protected bool bPlayedSource;
+
+	protected bool bFlagsFixed;
+	protected PublicConstants.FixedFlagsCallback OnPreloadComplete;
+
+	public StandUpNode(float De, PublicConstants.Character C, string SUA, string NIA, string SPN, bool bI, string SEN, float V, float TT)
+	{
+		Char = C;
+		Delay = De;
+		StandUpAnim = SUA;
+		NewIdleAnim = NIA;
+		StandPositionName = SPN;
+		bPlayIdle = bI;
+		SoundEffectName = SEN;
+		Volume = V;
+		SoundTriggerTime = TT;
+	}
+
+	public override void SetNextNode(ConversationNode N)
+	{
+		NextNode = N;
+	}
+
+	public override void Unload()
+	{
+		AnimationState A = MyCharacter.animation[NameOnly];
+		if (A != null)
+		{
+			MyCharacter.animation.RemoveClip(A.clip);
+		}
+		StandUpClip = null;
+		MyCharacter = null;
+		bPreloaded = false;
+		Source = null;
+	}
+
+	public override bool PreloadsInstantly()
+	{
+		return true;
+	}
+
+	public void AnimStreamingFinished(AnimationClip C)
+	{
+		StandUpClip = C;
+
+		while (MyCharacter.animation[NameOnly] != null)
+			NameOnly += "_1";
+
+		MyCharacter.animation.AddClip(StandUpClip, NameOnly);
+
+		SetPreloaded();
+		if (OnPreloadComplete != null)
+			OnPreloadComplete(bFlagsFixed);
+	}
+
+	protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes, bool bFF)
+	{
+		bFlagsFixed = bFF;
+		OnPreloadComplete = PreloadingCompletes;
+		MyCharacter = CharacterManager.GetInstance().GetCharacter(Char);
+		StandPosition = PointManager.GetInstance().FindPoint(StandPositionName);
+		WalkLength = MyCharacter.GetAnimationLength(MyCharacter.GetWalkAnimationName());
+
+		if (StandUpAnim != String.Empty)
+		{
+			if (StandUpAnim.Contains("/"))
+			{
+				NameOnly = GetNameOfAnimation(StandUpAnim);
+				StreamManager.GetInstance().StreamAnimation(StandUpAnim, AnimStreamingFinished);
+			}
+			else
+				AnimStreamingFinished(null);
+		}
+		else
+			AnimStreamingFinished(null);
+
+		if (SoundEffectName != String.Empty)
+		{
+			Source = AudioManager.GetInstance().GetLevelEffect(SoundEffectName);
+
+			if (Source == null)
+				Debug.LogError("Failed to load required Sound:" + SoundEffectName + ":");
+		}
+	}
+
+	private string GetNameOfAnimation(string FullPath)
+	{
+		int Location = FullPath.LastIndexOf("/");
+		string NameOnly = FullPath.Substring(Location + 1, FullPath.Length - (Location + 1));
+		return NameOnly;
+	}
+
+	public override bool IsFinishedPreloading()
+	{
+		return true;
+	}
+
+	public override void Begin()
+	{
+		fTime = 0.0f;
+		MaxTime = 0.0f;
+		StandUpTime = 0.0f;
+		CurrentTime = 0.0f;
+
+		bStarted = true;
+		bMaxTimeSet = false;
+		PlayingWalk = false;
+		AnimController = MyCharacter.PlayAnimation(NameOnly, 0.25f, 1.0f, WrapMode.ClampForever);
+		AnimController.SetSpeed(0.0f);
+
+		StartPos = MyCharacter.transform.position;
+		StartRot = MyCharacter.transform.rotation;
+		NavMeshHit Hit;
+		Vector3 Direction = StandPosition.position - StartPos;
+		TargetPos = StandPosition.position;
+		TargetRot = Quaternion.LookRotation(Direction);
+	}
+
+	public override bool Update()
+	{
+		float DT = Time.deltaTime;
+		CurrentTime += DT;
+
+		if ((Source != null) && (bPlayedSource == false))
+		{
+			if (CurrentTime > SoundTriggerTime)
+			{
+				bPlayedSource = true;
+				AudioManager.GetInstance().PlayEffect(Source, Volume);
+			}
+		}
+
+		return UpdateAnimation(DT);
+	}
+
+	private bool UpdateAnimation(float DT)
+	{
+		AnimController.AdvanceTime(DT, false);
+
+		if (bMaxTimeSet == false)
+		{
+			bMaxTimeSet = true;
+			MaxTime = AnimController.GetLength() + WalkLength;
+			StandUpTime = AnimController.GetLength();
+		}
+
+		float T1 = CurrentTime / MaxTime;
+		float T2 = CurrentTime / StandUpTime;
+		if (CurrentTime > StandUpTime)
+			T2 = 1.0f;
+		if (CurrentTime > MaxTime)
+			T1 = 1.0f;
+
+		if (AnimController.GetTime() >= AnimController.GetLength())
+		{
+			if (PlayingWalk == false)
+			{
+				PlayingWalk = true;
+				AnimController = MyCharacter.PlayAnimation(MyCharacter.GetWalkAnimationName(), 0.25f, 1.0f, WrapMode.ClampForever);
+				AnimController.SetSpeed(0.0f);
+				AnimController.SetTime(0.0f);
+			}
+		}
+
+		MyCharacter.transform.position = Vector3.Lerp(StartPos, TargetPos, T1);
+		MyCharacter.transform.rotation = Quaternion.Slerp(StartRot, TargetRot, T2);
+
+		return CurrentTime < MaxTime;
+	}
+
+	public override void Finish()
+	{
+		MyCharacter.SetDefaultIdle(NewIdleAnim);
+		if (bPlayIdle == true)
+		{
+			AnimController = MyCharacter.PlayAnimation(NewIdleAnim, 0.25f, 1.0f, WrapMode.Loop);
+			AnimController.SetSpeed(1.0f);
+		}
+		MyCharacter.GetAgent().enabled = true;
+	}
+
+	public override ConversationNode GetNextNode()
+	{
+		return NextNode;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class TaskListItem
+{
+	public TaskListTitleButton Button;
+	public UISprite[] Bullets;
+	public UILabel[] Labels;
+}

@@ -1,0 +1,30 @@
+/*
+ * Loads its dialogue one frame after waking; on trigger the current player character walks here,
+ * turns toward this object, and then the conversation plays.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class TelephoneExamine : HotspotAction {
+	public TextAsset ConversationText;
+	protected Conversation Convo;
+	
+	void Awake() {
+		StartCoroutine(ReadGraph());
+	}
+	
+	IEnumerator ReadGraph() {
+		// Yielding a non-null value resumes next frame, so Convo is null until then.
+		yield return 1;
+		
+		Convo = GraphReader.GetInstance().LoadConversation(ConversationText);
+	}
+	
+	public override void Trigger () {
+		ActionQueue ActsQueue = new ActionQueue();
+		ActsQueue.AddEvent(new WalkActionEvent(PlayerCharacter.GetCurrentCharacter(), transform));
+		ActsQueue.AddEvent(new TurnActionEvent(PlayerCharacter.GetCurrentCharacter(), transform));
+		ActsQueue.AddEvent(new ConversationActionEvent(Convo));
+		ActionQueueManager.GetInstance().Begin(ActsQueue);
+	}
+}

@@ -1,0 +1,37 @@
+using System.Xml;
+using UnityEngine;
+
+public class XMLInHandler : XMLHandler
+{
+    public XMLInHandler(XmlReader R, XmlDocument D, XmlElement RN)
+    {
+        Reader = R;
+        Document = D;
+        RootNode = RN;
+    }
+
+    /** Creation Method. Return Value will be NULL if there is an issue. Otherwise valid */
+    static public XMLInHandler Create(string FN, string RootName)
+    {
+        XmlReader Reader = XmlReader.Create(FN);
+        XmlDocument XmlData = new XmlDocument();
+        XmlData.Load(Reader);
+
+        XmlElement RootNode = XmlData.DocumentElement;
+        if (RootNode.Name == RootName)
+        {
+            XMLInHandler H = new XMLInHandler(Reader, XmlData, RootNode);
+            return H;
+        }
+        return null;
+    }
+
+    public override void Close()
+    {
+        Document = null;
+        RootNode = null;
+        if(Reader != null)
+            Reader.Close();
+        Reader = null;
+    }
+}
