@@ -20,7 +20,7 @@ public class Character : MonoBehaviour
 	public Transform RightHandBone = null;
 	
 	public Transform StartingPoint = null;
-	public PublicConstants.Character Char = PublicConstants.Character.NONE;
+	public PublicConstants.Character Char = PublicConstants.Character.None;
 	
 	protected CharacterState CurrentState = null;
 	

@@ -3,6 +3,13 @@ using UnityEngine;
 
 public class CharacterAnimationController
 {
+	/// <summary> The two animation slots that Get/Set/RemoveAnimState take. </summary>
+	public static class AnimSlot
+	{
+		public const int ANIM_STATE_1 = 1;
+		public const int ANIM_STATE_2 = 2;
+	}
+
 	public CharacterAnimationController(Character C)
 	{
 		this.Char = C;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using AnimationController = CharacterAnimationController;
 
 [USequencerFriendlyName("Character Animation (Controller)")]
 [USequencerEvent("Animation/Character Animation (Controller)")]

@@ -76,7 +76,7 @@ public class CrossPlatformInput : MonoBehaviour
     /// <summary>
     /// The controller type selection used most recently.
     /// </summary>
-    protected static ProfileManager.ControlType Controls = ProfileManager.ControlType.Mouse;
+    protected static ProfileManager.ControlType Controls = ProfileManager.ControlType.PointAndClick;
 
     /// <summary>
     ///  The factor for stretching the 1080p frame across the screen.
@@ -314,7 +314,7 @@ public class CrossPlatformInput : MonoBehaviour
     /// </summary>
     /// <param name="iIndex"></param>
     /// <returns></returns>
-    public static Vector2 GetVirtualInputPosition(int iIndex)
+    public static Vector2 GetVirtualInputPosition(int iIndex = 0)
     {
         Vector2 Vec = GetInputPosition(iIndex);
 
@@ -622,7 +622,7 @@ public class CrossPlatformInput : MonoBehaviour
             // vertical axis below -0.5.
             return Input.GetAxis("Axis7") < -0.5f;
         }
-        else if (Controls == ProfileManager.ControlType.Mouse)
+        else if (Controls == ProfileManager.ControlType.PointAndClick)
         {
 			// In mouse mode the inventory opens when the pointer is within 5 virtual pixels of the
 			// bottom edge, or below it.
@@ -648,7 +648,7 @@ public class CrossPlatformInput : MonoBehaviour
         {
             return Input.GetAxis("Axis7") < -0.5f;
         }
-        else if (Controls == ProfileManager.ControlType.Mouse)
+        else if (Controls == ProfileManager.ControlType.PointAndClick)
         {
 			// Game buttons open when the pointer is within 5 virtual pixels of the top edge, or
 			// above it.
@@ -669,7 +669,7 @@ public class CrossPlatformInput : MonoBehaviour
 		{
 			return Input.GetAxis("Axis7") > 0.5f;
 		}
-		else if (Controls == ProfileManager.ControlType.Mouse)
+		else if (Controls == ProfileManager.ControlType.PointAndClick)
 		{
 			// Closes once the pointer rises to the inventory widget's height or above; this needs
 			// an InventoryPanel instance.

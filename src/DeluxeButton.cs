@@ -1,4 +1,4 @@
-using PublicConstants;
+using static PublicConstants;
 using UnityEngine;
 
 public class DeluxeButton : MonoBehaviour

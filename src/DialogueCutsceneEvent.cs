@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using AnimationController = CharacterAnimationController;
 
 [USequencerEvent("Dialogue/Standard Dialogue")]
 [USequencerFriendlyName("Standard Dialogue")]

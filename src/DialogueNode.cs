@@ -237,7 +237,7 @@ public class DialogueNode : ConversationNode
 	
 	string GetFullNameOfAnimation(string FullPath)
 	{
-		return Path.GetFileNameWithoutExtension(FullPath);
+		return System.IO.Path.GetFileNameWithoutExtension(FullPath);
 	}
 	
 	string GetNameOfAnimation(string FullPath)

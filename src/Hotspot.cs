@@ -535,7 +535,7 @@ public class Hotspot : MonoBehaviour
 			{
                 if (bEnabled == true)
 				{
-					if (Controls == ProfileManager.ControlType.Mouse)
+					if (Controls == ProfileManager.ControlType.PointAndClick)
                     {
                         HotspotAction ItemAction = null;
                         if (ItemActions.TryGetValue(SaveGameManager.GetInstance().GetCurrentData().GetSelectedInventoryItemType(), out ItemAction) == true)

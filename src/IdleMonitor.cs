@@ -250,9 +250,9 @@ public class IdleMonitor : MonoBehaviour
 		fCounter = 0f;
 
 		ProfileManager.HelpType Help = ProfileManager.GetInstance().GetHelp();
-		// Hints are allowed when the help setting is OnlyInGame or Both, and always in the level
+		// Hints are allowed when the help setting is Reminder or Both, and always in the level
 		// named "Tutorial" whatever the setting.
-		if(Help == ProfileManager.HelpType.OnlyInGame || Application.loadedLevelName == "Tutorial" || Help == ProfileManager.HelpType.Both)
+		if(Help == ProfileManager.HelpType.Reminder || Application.loadedLevelName == "Tutorial" || Help == ProfileManager.HelpType.Both)
 		{
 			// Without alternation only the hint plays, and the idle conversation is never used in
 			// this branch.

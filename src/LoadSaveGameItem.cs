@@ -37,7 +37,7 @@ public class LoadSaveGameItem : MonoBehaviour
 		if(!bIgnoreClicks)
 		{
 			LoadSavePanel I = LoadSavePanel.GetInstance();
-			if(I.GetMode() == LoadSavePanel.LoadSaveMode.LoadMode)
+			if(I.GetMode() == LoadSavePanel.LoadSaveModeType.Load)
 			{
 				if(bExists)
 				{

@@ -1,4 +1,4 @@
-using PublicConstants;
+using static PublicConstants;
 using System.Collections;
 using UnityEngine;
 

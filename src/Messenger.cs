@@ -59,3 +59,56 @@ static public class Messenger<T>
 		}
 	}
 }
+
+/// <summary>
+/// The table and checks shared by every Messenger<T>. A key exists only while it holds listeners,
+/// so a broadcast finds no entry when nobody listens.
+/// </summary>
+static public class MessengerInternal
+{
+    public class ListenerException : Exception { public ListenerException(string msg) : base(msg) { } }
+    public class BroadcastException : Exception { public BroadcastException(string msg) : base(msg) { } }
+
+    public static readonly Dictionary<MessengerMessageType,Delegate> eventTable = new Dictionary<MessengerMessageType,Delegate>();
+    public const MessengerMode DEFAULT_MODE = MessengerMode.DONT_REQUIRE_LISTENER;
+
+    public static void OnListenerAdding(MessengerMessageType eventType, Delegate listenerBeingAdded)
+    {
+        if (!eventTable.ContainsKey(eventType))
+        {
+            eventTable.Add(eventType, null);
+        }
+        Delegate d = eventTable[eventType];
+        if (d != null && d.GetType() != listenerBeingAdded.GetType())
+        {
+            throw new ListenerException("Listener for " + eventType + " has type " + listenerBeingAdded.GetType().Name + " but the listeners there have type " + d.GetType().Name + ".");
+        }
+    }
+
+    public static void OnListenerRemoving(MessengerMessageType eventType, Delegate listenerBeingRemoved)
+    {
+        // The same checks as adding; a key without listeners is left null and OnListenerRemoved drops it.
+        OnListenerAdding(eventType, listenerBeingRemoved);
+    }
+
+    public static void OnListenerRemoved(MessengerMessageType eventType)
+    {
+        if (eventTable[eventType] == null)
+        {
+            eventTable.Remove(eventType);
+        }
+    }
+
+    public static void OnBroadcasting(MessengerMessageType eventType, MessengerMode mode)
+    {
+        if (mode == MessengerMode.REQUIRE_LISTENER && !eventTable.ContainsKey(eventType))
+        {
+            throw new BroadcastException("Broadcasting message " + eventType + " but no listener found.");
+        }
+    }
+
+    public static BroadcastException CreateBroadcastSignatureException(MessengerMessageType eventType)
+    {
+        return new BroadcastException("Broadcasting message " + eventType + " but listeners have a different signature than the broadcaster.");
+    }
+}

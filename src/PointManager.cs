@@ -55,7 +55,7 @@ public class PointManager : MonoBehaviour
         {
             if (Splines[i].gameObject.name == Name)
             {
-                return Splines[i].SplineNodes[NodeIndex].nodeTransform;
+                return Splines[i].splineNodes[NodeIndex].nodeTransform;
             }
         }
 

@@ -31,7 +31,7 @@ public class TalkingHeadsManager : MonoBehaviour
 
 	public Material GetDynamicMaterial(PublicConstants.Character C,int HeadCam)
 	{
-		List<Camera[]> AllCameras = CharacterManager.GetInstance().GetTalkingHeadsCameraValues();
+		IEnumerable<Camera[]> AllCameras = CharacterManager.GetInstance().GetTalkingHeadsCameraValues();
 		foreach(Camera[] Cameras in AllCameras)
 		{
 			foreach(Camera Cam in Cameras)
@@ -52,7 +52,7 @@ public class TalkingHeadsManager : MonoBehaviour
 	
 	public Texture GetDynamicTexture(PublicConstants.Character C,int HeadCam)
 	{
-		List<Camera[]> AllCameras = CharacterManager.GetInstance().GetTalkingHeadsCameraValues();
+		IEnumerable<Camera[]> AllCameras = CharacterManager.GetInstance().GetTalkingHeadsCameraValues();
 		foreach(Camera[] Cameras in AllCameras)
 		{
 			foreach(Camera Cam in Cameras)

@@ -1,0 +1,234 @@
+// The host's scenes: for each scene name the code loads, the objects the code expects there, built with the
+// plain Unity API. There are no scene files: what a scene would wire in the inspector is filled by Wire, one
+// generic step (a blank object of the declared type for each unset reference, the one instance of a manager,
+// arrays at the sizes the code indexes).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+	// The sizes of the arrays that the code indexes by a fixed count.
+	static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
+	{
+		{ "LoadSavePanel.Items", 5 }, { "LoadSavePanel.DeleteButtons", 5 }, { "HelpPanel.Panels", 1 },
+	};
+
+	// Components that a script finds on its own object (Own) or below it (Below) rather than through a field.
+	static readonly Dictionary<Type, Type[]> Own = new Dictionary<Type, Type[]>
+	{
+		{ typeof(CameraTransition), new[] { typeof(TwirlEffect) } },
+		{ typeof(Character), new[] { typeof(NavMeshAgent), typeof(Animation) } },
+		{ typeof(ConversationMenuItem), new[] { typeof(UILabel) } },
+		{ typeof(ConversationPanelPortrait), new[] { typeof(UISprite) } },
+		{ typeof(DeluxeImageButton), new[] { typeof(UIImageButton) } },
+		{ typeof(GameCamera), new[] { typeof(Camera), typeof(AudioListener), typeof(CameraTransition) } },
+		{ typeof(Hotspot), new[] { typeof(HighlightableObject), typeof(Collider) } },
+		{ typeof(InventoryItemHolder), new[] { typeof(UISprite) } },
+		{ typeof(InventorySlot), new[] { typeof(UISprite) } },
+		{ typeof(LoadSaveBackButton), new[] { typeof(UIImageButton) } },
+		{ typeof(LoadSaveDeleteButton), new[] { typeof(UIImageButton) } },
+		{ typeof(LoadSaveLabelButton), new[] { typeof(UIImageButton) } },
+		{ typeof(LoadSaveUpDownButton), new[] { typeof(UIImageButton) } },
+		{ typeof(MapLocationButton), new[] { typeof(UIButton) } },
+		{ typeof(MenuButton), new[] { typeof(UILabel) } },
+		{ typeof(PlayerCharacter), new[] { typeof(Character), typeof(GamepadController) } },
+		{ typeof(UserInterfaceCamera), new[] { typeof(Camera) } },
+		{ typeof(ApartmentBlind), new[] { typeof(MegaBend) } },
+	};
+	static readonly Dictionary<Type, Type[]> Below = new Dictionary<Type, Type[]>
+	{
+		{ typeof(ControlBar), new[] { typeof(UILabel), typeof(UISprite) } },
+		{ typeof(DeluxeImageButton), new[] { typeof(UISprite) } },
+		{ typeof(LoadSaveBackButton), new[] { typeof(UILabel), typeof(UISprite) } },
+		{ typeof(LoadSaveDeleteButton), new[] { typeof(UISprite) } },
+		{ typeof(LoadSaveLabelButton), new[] { typeof(UISprite) } },
+		{ typeof(LoadSaveUpDownButton), new[] { typeof(UISprite) } },
+		{ typeof(OptionsSlider), new[] { typeof(UISlider) } },
+		{ typeof(SettingsMenuButton), new[] { typeof(MenuButton), typeof(UILabel), typeof(UITiledSprite) } },
+	};
+
+	public static void Build(string scene)
+	{
+		switch (scene)
+		{
+			case "Init":
+				new GameObject("InitScene", typeof(InitScene));
+				break;
+			case "Menu":
+				Managers();
+				Manager<UIManager>().UIPrefab = MenuUI();
+				Manager<SceneManager>();
+				break;
+			case "Credits":
+				Managers();
+				Manager<CreditsSceneManager>();
+				Manager<ScrollCredits>().LoopPosition = 10f;
+				break;
+			default:
+				Managers();
+				Manager<SceneManager>();
+				break;
+		}
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			if (go.transform.parent == null) Wire(go);
+	}
+
+	static void Managers()
+	{
+		Manager<ProfileManager>();
+		Manager<AudioManager>();
+		Manager<SaveGameManager>();
+		Manager<CrossPlatformInput>();
+	}
+
+	static T Manager<T>() where T : Component
+	{
+		return new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();
+	}
+
+	static T Child<T>(GameObject parent) where T : Component { return (T)Child(parent, typeof(T)); }
+	static Component Child(GameObject parent, Type t)
+	{
+		GameObject go = new GameObject(t.Name, t);
+		go.transform.parent = parent.transform;
+		return go.GetComponent(t);
+	}
+
+	static GameObject Prefab(string name)
+	{
+		GameObject root = new GameObject(name, typeof(UIPrefabExists), typeof(DontDestroyMe));
+		EngineLoop.MakePrefab(root);
+		return root;
+	}
+
+	static GameObject MenuUI()
+	{
+		GameObject ui = Prefab("MenuUI");
+		Child<UserInterfaceCamera>(ui);
+		Child<MainMenuRoot>(ui).VersionText = new TextAsset(Version());
+		Child<LoadingScreen>(ui);
+		Child<LoadSavePanel>(ui);
+		Child<MainMenuSettings>(ui);
+		Child<HelpPanel>(ui);
+		Child<BusyPanel>(ui);
+		Child<ConversationPanel>(ui);
+		Wire(ui);
+		return ui;
+	}
+
+	static string Version()
+	{
+		string file = System.IO.Path.Combine(AppContext.BaseDirectory, "VersionText.txt");
+		return System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file).Trim() : "";
+	}
+
+	// Fills what a scene would wire: each unset public reference of each script below root gets a blank object of
+	// its type (a manager's one instance where there is one), strings and serializable classes get Unity's defaults.
+	public static void Wire(GameObject root)
+	{
+		Queue<(Component, int)> todo = new Queue<(Component, int)>();
+		foreach (Component c in root.GetComponentsInChildren<Component>(true)) todo.Enqueue((c, 0));
+		while (todo.Count > 0)
+		{
+			(Component owner, int depth) = todo.Dequeue();
+			if (Own.TryGetValue(owner.GetType(), out Type[] own))
+				foreach (Type t in own)
+					if (owner.GetComponent(t) == null) todo.Enqueue((owner.gameObject.AddComponent(t), depth));
+			if (Below.TryGetValue(owner.GetType(), out Type[] below))
+				foreach (Type t in below)
+					if (owner.GetComponentInChildren(t) == null) todo.Enqueue((Child(owner.gameObject, t), depth));
+			if (depth > 4 || owner.GetType().Namespace == "UnityEngine") continue;
+			FieldInfo[] fields = owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+				.Where(f => !f.IsInitOnly).OrderBy(f => f.FieldType == typeof(UIPanel) ? 0 : 1).ToArray();
+			foreach (FieldInfo f in fields)
+			{
+				Type t = f.FieldType;
+				object value = f.GetValue(owner);
+				if (t == typeof(string) && value == null) f.SetValue(owner, "");
+				else if (t.IsArray)
+				{
+					Sizes.TryGetValue(owner.GetType().Name + "." + f.Name, out int size);
+					Array a = (Array)value ?? Array.CreateInstance(t.GetElementType(), size);
+					for (int i = 0; i < a.Length; i++)
+						if (a.GetValue(i) == null) a.SetValue(Blank(t.GetElementType(), f.Name + i, owner, fields, todo, depth), i);
+					f.SetValue(owner, a);
+				}
+				else if (value == null && !t.IsArray) f.SetValue(owner, Blank(t, f.Name, owner, fields, todo, depth));
+			}
+		}
+	}
+
+	static object Blank(Type t, string name, Component owner, FieldInfo[] fields, Queue<(Component, int)> todo, int depth)
+	{
+		if (t == typeof(TextAsset)) return new TextAsset("");
+		if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name };
+		if (t == typeof(Material)) return new Material((Shader)null) { name = name };
+		if (t == typeof(AudioClip) || t == typeof(AnimationClip)) return Activator.CreateInstance(t);
+		if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
+			return t.IsClass && t.IsSerializable && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
+		if (t.IsAbstract) return null;
+		if (t.GetMethod("GetInstance", BindingFlags.Static | BindingFlags.Public, Type.EmptyTypes) != null)
+		{
+			Component existing = owner.transform.root.GetComponentInChildren(t) ?? UnityEngine.Object.FindObjectOfType(t) as Component;
+			if (existing != null) return existing;
+		}
+		GameObject go = new GameObject(name);
+		go.transform.parent = Place(owner, name, fields);
+		go.transform.localPosition = Vector3.zero;
+		if (t == typeof(GameObject)) return go;
+		if (t == typeof(Transform)) return go.transform;
+		Component c = go.AddComponent(t);
+		todo.Enqueue((c, depth + 1));
+		return c;
+	}
+
+	// A widget goes under the owner's panel whose name it shares the longest beginning with, else its first panel.
+	static Transform Place(Component owner, string name, FieldInfo[] fields)
+	{
+		Transform best = owner.transform;
+		int bestLength = -1;
+		foreach (FieldInfo f in fields)
+		{
+			if (f.FieldType != typeof(UIPanel) || f.Name == name || !(f.GetValue(owner) is UIPanel panel) || panel == null) continue;
+			int n = 0;
+			while (n < name.Length && n < f.Name.Length && name[n] == f.Name[n]) n++;
+			int length = n >= 3 ? n : 0;
+			if (length > bestLength) { best = panel.transform; bestLength = length; }
+		}
+		return best;
+	}
+
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		GameObject go = GameObject.Find(parts[0]);
+		for (int i = 1; i < parts.Length && go != null; i++)
+			go = go.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == parts[i] && g.activeInHierarchy);
+		return go;
+	}
+
+	public static object Argument(string word)
+	{
+		if (bool.TryParse(word, out bool b)) return b;
+		if (float.TryParse(word, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f)) return f;
+		return (object)Find(word) ?? word;
+	}
+
+	// Prints the active objects as a tree, with the text of their labels.
+	public static void List()
+	{
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+			if (go.transform.parent == null) List(go, 0);
+	}
+
+	static void List(GameObject go, int depth)
+	{
+		if (!go.activeInHierarchy) return;
+		UILabel label = go.GetComponent<UILabel>();
+		Console.WriteLine(new string(' ', depth * 2) + go.name + (label != null && label.text != "" ? " \"" + label.text + "\"" : ""));
+		foreach (Transform child in go.transform) List(child.gameObject, depth + 1);
+	}
+}
