@@ -1,4 +1,5 @@
-// The start: plays Unity's part for the game's scripts. It points the data folders at --data DIR, loads the first
+// The start: plays Unity's part for the game's scripts. It points the data folders at --data DIR (--gamepad plugs in
+// a controller, which the game looks for when it starts), loads the first
 // scene (one object holding InitScene), then reads commands from standard input, one a line, each followed by a
 // frame, and prints what the game logs:
 //   key K | button NAME | axis NAME V   (held for one frame)     mouse X Y | click (at the mouse position)
@@ -18,6 +19,7 @@ public static class Program
 		for (int i = 0; i + 1 < args.Length; i++)
 			if (args[i] == "--data") data = System.IO.Path.GetFullPath(args[i + 1]);
 		Start(data);
+		if (Array.IndexOf(args, "--gamepad") >= 0) Input.PlugJoystick("Gamepad");
 		Frames(1f);
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)

@@ -14,6 +14,23 @@ public static class Scenes
 	static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
 	{
 		{ "LoadSavePanel.Items", 5 }, { "LoadSavePanel.DeleteButtons", 5 }, { "HelpPanel.Panels", 1 },
+		{ "InventoryPanel.ItemHolders", 7 }, { "InventoryPanel.BeltItemOffsets", 7 }, { "InventoryScreenPanel.Slots", 15 },
+	};
+
+	// Scripts that the code reaches through a widget field (LeftArrow.GetComponent<LeftInventoryButton>()), and
+	// fields that name an object another field already holds.
+	static readonly Dictionary<string, Type> OnField = new Dictionary<string, Type>
+	{
+		{ "InventoryPanel.LeftArrow", typeof(LeftInventoryButton) }, { "InventoryPanel.RightArrow", typeof(RightInventoryButton) },
+		{ "RadialMenuPanel.Examine", typeof(RadialMenuExamine) }, { "RadialMenuPanel.Use", typeof(RadialMenuUse) },
+		{ "RadialMenuPanel.Speak", typeof(RadialMenuSpeak) }, { "RadialMenuPanel.Take", typeof(RadialMenuTake) },
+		{ "RadialMenuPanel.Center", typeof(RadialMenuItem) },
+	};
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string> { { "MainMenuRoot.QuitButton", "Panel" } };
+	static readonly Dictionary<string, string> Same = new Dictionary<string, string>
+	{
+		{ "RadialMenuPanel.ExamineButton", "Examine" }, { "RadialMenuPanel.UseButton", "Use" },
+		{ "RadialMenuPanel.SpeakButton", "Speak" }, { "RadialMenuPanel.TakeButton", "Take" },
 	};
 
 	// Components that a script finds on its own object (Own) or below it (Below) rather than through a field.
@@ -24,9 +41,10 @@ public static class Scenes
 		{ typeof(ConversationMenuItem), new[] { typeof(UILabel) } },
 		{ typeof(ConversationPanelPortrait), new[] { typeof(UISprite) } },
 		{ typeof(DeluxeImageButton), new[] { typeof(UIImageButton) } },
-		{ typeof(GameCamera), new[] { typeof(Camera), typeof(AudioListener), typeof(CameraTransition) } },
+		{ typeof(GameCamera), new[] { typeof(Camera), typeof(AudioListener), typeof(CameraTransition), typeof(Vignetting) } },
 		{ typeof(Hotspot), new[] { typeof(HighlightableObject), typeof(Collider) } },
 		{ typeof(InventoryItemHolder), new[] { typeof(UISprite) } },
+		{ typeof(InventoryItem3D), new[] { typeof(Renderer) } },
 		{ typeof(InventorySlot), new[] { typeof(UISprite) } },
 		{ typeof(LoadSaveBackButton), new[] { typeof(UIImageButton) } },
 		{ typeof(LoadSaveDeleteButton), new[] { typeof(UIImageButton) } },
@@ -35,6 +53,8 @@ public static class Scenes
 		{ typeof(MapLocationButton), new[] { typeof(UIButton) } },
 		{ typeof(MenuButton), new[] { typeof(UILabel) } },
 		{ typeof(PlayerCharacter), new[] { typeof(Character), typeof(GamepadController) } },
+		{ typeof(PathMesh), new[] { typeof(MeshCollider) } },
+		{ typeof(RadialMenuPanel), new[] { typeof(RadialMenuItemButton) } },
 		{ typeof(UserInterfaceCamera), new[] { typeof(Camera) } },
 		{ typeof(ApartmentBlind), new[] { typeof(MegaBend) } },
 	};
@@ -58,6 +78,7 @@ public static class Scenes
 				new GameObject("InitScene", typeof(InitScene));
 				break;
 			case "Menu":
+				Manager<ProfileManager>();
 				Managers();
 				Manager<UIManager>().UIPrefab = MenuUI();
 				Manager<SceneManager>();
@@ -69,7 +90,7 @@ public static class Scenes
 				break;
 			default:
 				Managers();
-				Manager<SceneManager>();
+				GameScene();
 				break;
 		}
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
@@ -78,10 +99,62 @@ public static class Scenes
 
 	static void Managers()
 	{
-		Manager<ProfileManager>();
 		Manager<AudioManager>();
 		Manager<SaveGameManager>();
 		Manager<CrossPlatformInput>();
+	}
+
+	// A game scene: its managers, the game UI, a camera looking down at the floor, the player at the entrance.
+	static void GameScene()
+	{
+		Manager<SceneManager>();
+		Manager<UIManager>().UIPrefab = GameUI();
+		foreach (Type t in new[] { typeof(GraphReader), typeof(ConversationManager), typeof(ActionQueueManager), typeof(HotspotManager),
+			typeof(GlobalHotspotManager), typeof(CharacterManager), typeof(PointManager), typeof(RaycastManager), typeof(StreamManager),
+			typeof(CutsceneManager), typeof(IdleMonitor), typeof(TalkingHeadsManager), typeof(CoroutineManager) })
+			new GameObject(t.Name, t);
+
+		CameraManager cameras = Manager<CameraManager>();
+		GameCamera main = Child<GameCamera>(cameras.gameObject);
+		main.name = "MainCamera";
+		main.transform.position = new Vector3(0, 10, -10);
+		main.transform.rotation = Quaternion.Euler(45, 0, 0);
+		cameras.Main = main;
+		cameras.Cams = new[] { main };
+
+		PathMesh floor = Manager<PathMesh>();
+		floor.transform.localScale = new Vector3(40, 0.1f, 40);
+
+		EntrancePointManager entrances = Manager<EntrancePointManager>();
+		EntrancePoint entrance = Child<EntrancePoint>(entrances.gameObject);
+		entrance.AllOthers = true;
+		entrances.Entrances = new[] { entrance };
+
+		PlayerCharacter player = Manager<PlayerCharacter>();
+		player.name = "Player";
+		player.bEnabled = true;
+		Actor(player.gameObject.AddComponent<Character>());
+	}
+
+	// A character's model: its animations are blank clips (the art is missing) under the names the code plays.
+	static void Actor(Character character)
+	{
+		Animation animation = character.gameObject.AddComponent<Animation>();
+		foreach (string clip in new[] { character.IdleAnimName, character.GetWalkAnimationName(), "Run" })
+			animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
+	}
+
+	static GameObject GameUI()
+	{
+		GameObject ui = Prefab("GameUI");
+		Child<UserInterfaceCamera>(ui);
+		Child<MainMenuRoot>(ui).InGame = true;
+		foreach (Type t in new[] { typeof(GameUIPanel), typeof(InventoryPanel), typeof(InventoryScreenPanel), typeof(TaskListPanel),
+			typeof(MapUIPanel), typeof(RadialMenuPanel), typeof(HotspotPanel), typeof(ConversationPanel), typeof(LoadSavePanel),
+			typeof(MainMenuSettings), typeof(LoadingScreen), typeof(HelpPanel), typeof(BusyPanel), typeof(CameraBlink) })
+			Child(ui, t);
+		Wire(ui);
+		return ui;
 	}
 
 	static T Manager<T>() where T : Component
@@ -108,7 +181,8 @@ public static class Scenes
 	{
 		GameObject ui = Prefab("MenuUI");
 		Child<UserInterfaceCamera>(ui);
-		Child<MainMenuRoot>(ui).VersionText = new TextAsset(Version());
+		MainMenuRoot root = Child<MainMenuRoot>(ui);
+		root.VersionText = new TextAsset(Version());
 		Child<LoadingScreen>(ui);
 		Child<LoadSavePanel>(ui);
 		Child<MainMenuSettings>(ui);
@@ -116,6 +190,9 @@ public static class Scenes
 		Child<BusyPanel>(ui);
 		Child<ConversationPanel>(ui);
 		Wire(ui);
+		// The title menu has no Resume or Save.
+		root.ResumeGameButton.gameObject.SetActive(false);
+		root.SaveGameButton.gameObject.SetActive(false);
 		return ui;
 	}
 
@@ -142,7 +219,7 @@ public static class Scenes
 					if (owner.GetComponentInChildren(t) == null) todo.Enqueue((Child(owner.gameObject, t), depth));
 			if (depth > 4 || owner.GetType().Namespace == "UnityEngine") continue;
 			FieldInfo[] fields = owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
-				.Where(f => !f.IsInitOnly).OrderBy(f => f.FieldType == typeof(UIPanel) ? 0 : 1).ToArray();
+				.Where(f => !f.IsInitOnly).OrderBy(f => f.FieldType == typeof(UIPanel) ? 0 : Same.ContainsKey(Key(owner, f)) ? 2 : 1).ToArray();
 			foreach (FieldInfo f in fields)
 			{
 				Type t = f.FieldType;
@@ -150,20 +227,38 @@ public static class Scenes
 				if (t == typeof(string) && value == null) f.SetValue(owner, "");
 				else if (t.IsArray)
 				{
-					Sizes.TryGetValue(owner.GetType().Name + "." + f.Name, out int size);
-					Array a = (Array)value ?? Array.CreateInstance(t.GetElementType(), size);
+					// An array of things that each stand for an item (belt art, screen items) holds one for every item.
+					FieldInfo item = t.GetElementType().GetFields().FirstOrDefault(i => i.FieldType == typeof(PublicConstants.ItemType));
+					Array items = Enum.GetValues(typeof(PublicConstants.ItemType));
+					Sizes.TryGetValue(Key(owner, f), out int size);
+					Array a = (Array)value ?? Array.CreateInstance(t.GetElementType(), item != null ? items.Length : size);
 					for (int i = 0; i < a.Length; i++)
-						if (a.GetValue(i) == null) a.SetValue(Blank(t.GetElementType(), f.Name + i, owner, fields, todo, depth), i);
+						if (a.GetValue(i) == null)
+						{
+							object element = Blank(t.GetElementType(), item != null ? items.GetValue(i).ToString() : f.Name + i, owner, fields, todo, depth);
+							if (item != null) item.SetValue(element, items.GetValue(i));
+							a.SetValue(element, i);
+						}
 					f.SetValue(owner, a);
 				}
-				else if (value == null && !t.IsArray) f.SetValue(owner, Blank(t, f.Name, owner, fields, todo, depth));
+				else if (value == null && Same.TryGetValue(Key(owner, f), out string other))
+					f.SetValue(owner, ((Component)owner.GetType().GetField(other).GetValue(owner)).GetComponent(t));
+				else if (value == null)
+				{
+					object made = Blank(t, f.Name, owner, fields, todo, depth);
+					if (made is Component c && OnField.TryGetValue(Key(owner, f), out Type extra))
+						todo.Enqueue((c.gameObject.AddComponent(extra), depth + 1));
+					f.SetValue(owner, made);
+				}
 			}
 		}
 	}
 
+	static string Key(Component owner, FieldInfo f) { return owner.GetType().Name + "." + f.Name; }
+
 	static object Blank(Type t, string name, Component owner, FieldInfo[] fields, Queue<(Component, int)> todo, int depth)
 	{
-		if (t == typeof(TextAsset)) return new TextAsset("");
+		if (t == typeof(TextAsset)) return null;
 		if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name };
 		if (t == typeof(Material)) return new Material((Shader)null) { name = name };
 		if (t == typeof(AudioClip) || t == typeof(AnimationClip)) return Activator.CreateInstance(t);
@@ -176,7 +271,7 @@ public static class Scenes
 			if (existing != null) return existing;
 		}
 		GameObject go = new GameObject(name);
-		go.transform.parent = Place(owner, name, fields);
+		go.transform.parent = t == typeof(UIPanel) ? owner.transform : Place(owner, name, fields);
 		go.transform.localPosition = Vector3.zero;
 		if (t == typeof(GameObject)) return go;
 		if (t == typeof(Transform)) return go.transform;
@@ -188,6 +283,8 @@ public static class Scenes
 	// A widget goes under the owner's panel whose name it shares the longest beginning with, else its first panel.
 	static Transform Place(Component owner, string name, FieldInfo[] fields)
 	{
+		if (Under.TryGetValue(owner.GetType().Name + "." + name, out string panelField))
+			return ((Component)owner.GetType().GetField(panelField).GetValue(owner)).transform;
 		Transform best = owner.transform;
 		int bestLength = -1;
 		foreach (FieldInfo f in fields)

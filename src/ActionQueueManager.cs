@@ -49,7 +49,10 @@ public class ActionQueueManager : MonoBehaviour
 	public void BeginInstantly(ActionQueue Q)
 	{
 		Queues.Add(Q);
-		RunQueues();
+		if (Queues.Count == 1)
+		{
+			RunQueues();
+		}
 	}
 
 	/// <summary>

@@ -137,7 +137,7 @@ public class MainMenuRoot : MonoBehaviour
 
 		if (InGame == false)
 		{
-			ControlsBar.Show();				
+			Open();
 		}
 		else
 		{		

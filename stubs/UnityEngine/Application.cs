@@ -84,13 +84,22 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && m_MouseDown; }
 		public static float GetAxis(string name) { return m_Axes.TryGetValue(name, out float v) ? v : 0f; }
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static string[] GetJoystickNames() { return new string[0]; }
+		public static string[] GetJoystickNames() { return m_Joysticks; }
+		static string[] m_Joysticks = new string[0];
 
+		public static void PlugJoystick(string name) { m_Joysticks = new[] { name }; }
 		public static void PressKey(KeyCode key) { m_Down.Add(key); }
 		public static void PressButton(string name) { m_Buttons.Add(name); }
 		public static void SetAxis(string name, float value) { m_Axes[name] = value; }
 		public static void SetMousePosition(float x, float y) { mousePosition = new Vector3(x, y, 0); }
 		public static void PressMouse() { m_MouseDown = true; }
+
+		internal static void Reset()
+		{
+			EndFrame();
+			EndFrame();
+			m_Joysticks = new string[0];
+		}
 
 		// A key pressed this frame is up the next; buttons, axes and clicks last one frame.
 		internal static void EndFrame()

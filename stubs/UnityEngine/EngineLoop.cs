@@ -24,14 +24,13 @@ namespace UnityEngine
 		// Destroys every object and clears the engine's static state: a test starts from an empty world.
 		public static void Reset()
 		{
-			foreach (GameObject go in m_Objects.ToArray()) go.m_Destroyed = true;
+			foreach (GameObject go in m_Objects.ToArray()) DestroyNow(go);
 			m_Objects.Clear();
 			m_PendingDestroy.Clear();
 			m_PendingLevel = null;
 			QuitRequested = false;
 			Time.Reset();
-			Input.EndFrame();
-			Input.EndFrame();
+			Input.Reset();
 			Application.loadedLevelName = "";
 		}
 
