@@ -172,14 +172,16 @@ public static class Scenes
 
 	static GameObject Prefab(string name)
 	{
-		GameObject root = new GameObject(name, typeof(UIPrefabExists), typeof(DontDestroyMe));
+		GameObject root = new GameObject(name, typeof(UIPrefabExists));
 		EngineLoop.MakePrefab(root);
 		return root;
 	}
 
 	static GameObject MenuUI()
 	{
+		// The title's UI is kept into the game scene, where UIManager swaps it for the game's UI.
 		GameObject ui = Prefab("MenuUI");
+		ui.AddComponent<DontDestroyMe>();
 		Child<UserInterfaceCamera>(ui);
 		MainMenuRoot root = Child<MainMenuRoot>(ui);
 		root.VersionText = new TextAsset(Version());
