@@ -4,7 +4,7 @@
 // frame, and prints what the game logs:
 //   key K | button NAME | axis NAME V   (held for one frame)     mouse X Y | click (at the mouse position)
 //   send OBJECT MESSAGE (as NGUI sends OnClick, OnHover...)        wait SECONDS | frames N
-//   list (active objects, with label texts) | quit               End of input also quits.
+//   list (active objects; label texts, where characters are, sounds playing) | quit   End of input also quits.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -30,6 +30,8 @@ public static class Program
 	public static void Start(string dataFolder)
 	{
 		EngineLoop.Reset();
+		// The pointer starts in the middle of the screen, where a player leaves it.
+		Input.SetMousePosition(Screen.width / 2, Screen.height / 2);
 		Application.SetDataFolder(dataFolder);
 		EngineLoop.SceneBuilder = Scenes.Build;
 		EngineLoop.LoadScene("Init");

@@ -535,6 +535,13 @@ public class LoadSavePanel : MonoBehaviour
 
 		DiskOperationComplete();
 
+		// A slot that held no save leaves the player in the panel
+		if( Save.GetSceneName() == null )
+		{
+			BusyPanel.GetInstance().SetBusy(false);
+			return;
+		}
+
 		BusyPanel.GetInstance().SetBusy(false, DoLoad);
 
 		ReturnToMainMenu = false;

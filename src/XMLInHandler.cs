@@ -13,6 +13,8 @@ public class XMLInHandler : XMLHandler
     /** Creation Method. Return Value will be NULL if there is an issue. Otherwise valid */
     static public XMLInHandler Create(string FN, string RootName)
     {
+        if (!System.IO.File.Exists(FN))
+            return null;
         XmlReader Reader = XmlReader.Create(FN);
         XmlDocument XmlData = new XmlDocument();
         XmlData.Load(Reader);

@@ -6,7 +6,7 @@ using Xunit;
 // The start as a player meets it: the host boots the game and the title and pause menus answer clicks, keys and the pad.
 public class StartTests
 {
-	public static void Boot(bool Gamepad = false)
+	internal static void Boot(bool Gamepad = false)
 	{
 		Program.Start(Directory.CreateTempSubdirectory("game").FullName);
 		if (Gamepad)
@@ -14,7 +14,7 @@ public class StartTests
 		Program.Frames(1f);
 	}
 
-	public static void NewGame()
+	internal static void NewGame()
 	{
 		Boot();
 		Program.Command("send NewGameButton OnClick");
