@@ -24,14 +24,25 @@ public static class Scenes
 		{ "InventoryPanel.LeftArrow", typeof(LeftInventoryButton) }, { "InventoryPanel.RightArrow", typeof(RightInventoryButton) },
 		{ "RadialMenuPanel.Examine", typeof(RadialMenuExamine) }, { "RadialMenuPanel.Use", typeof(RadialMenuUse) },
 		{ "RadialMenuPanel.Speak", typeof(RadialMenuSpeak) }, { "RadialMenuPanel.Take", typeof(RadialMenuTake) },
-		{ "RadialMenuPanel.Center", typeof(RadialMenuItem) },
+		{ "RadialMenuPanel.Center", typeof(RadialMenuItem) }, { "ConversationPanel.DialogueMenuLabel", typeof(ConversationMenuItem) },
 	};
-	static readonly Dictionary<string, string> Under = new Dictionary<string, string> { { "MainMenuRoot.QuitButton", "Panel" } };
+	static readonly Dictionary<string, string> Under = SettingsTabs(new Dictionary<string, string> { { "MainMenuRoot.QuitButton", "Panel" } });
+	// Each settings widget sits in its tab's panel.
+	static Dictionary<string, string> SettingsTabs(Dictionary<string, string> under)
+	{
+		foreach ((string panel, string names) in new[] { ("GamePanel", "Subtitles Controls Help"), ("GraphicsPanel", "Resolution Windowed VSync Quality Apply"), ("SoundPanel", "Voice Music Effects") })
+			foreach (string name in names.Split(' '))
+				foreach (string part in new[] { "OptionsButton", "Label", "LeftLabel", "RightLabel", "Button", "Icons0", "Icons1", "Icons2" })
+					under["MainMenuSettings." + name + part] = panel;
+		return under;
+	}
 	static readonly Dictionary<string, string> Same = new Dictionary<string, string>
 	{
 		{ "RadialMenuPanel.ExamineButton", "Examine" }, { "RadialMenuPanel.UseButton", "Use" },
 		{ "RadialMenuPanel.SpeakButton", "Speak" }, { "RadialMenuPanel.TakeButton", "Take" },
 	};
+	// Fields a scene leaves empty (an inventory screen slot holds no item until the screen opens).
+	static readonly HashSet<string> Empty = new HashSet<string> { "InventorySlot.Item" };
 
 	// Components that a script finds on its own object (Own) or below it (Below) rather than through a field.
 	static readonly Dictionary<Type, Type[]> Own = new Dictionary<Type, Type[]>
@@ -45,7 +56,7 @@ public static class Scenes
 		{ typeof(Hotspot), new[] { typeof(HighlightableObject), typeof(Collider) } },
 		{ typeof(InventoryItemHolder), new[] { typeof(UISprite) } },
 		{ typeof(InventoryItem3D), new[] { typeof(Renderer) } },
-		{ typeof(InventorySlot), new[] { typeof(UISprite) } },
+		{ typeof(InventorySlot), new[] { typeof(UISprite), typeof(Collider) } },
 		{ typeof(LoadSaveBackButton), new[] { typeof(UIImageButton) } },
 		{ typeof(LoadSaveDeleteButton), new[] { typeof(UIImageButton) } },
 		{ typeof(LoadSaveLabelButton), new[] { typeof(UIImageButton) } },
@@ -99,7 +110,13 @@ public static class Scenes
 
 	static void Managers()
 	{
-		Manager<AudioManager>();
+		// The scene's music: one background track, its clip blank (the art is missing) and a minute long.
+		AudioManager audio = Manager<AudioManager>();
+		BackgroundTrack music = Child<BackgroundTrack>(audio.gameObject);
+		music.Source = music.gameObject.AddComponent<AudioSource>();
+		music.Source.clip = new AudioClip { name = "Music", length = 60f };
+		music.EndPoint = 60 * 44100;
+		audio.BackgroundTracks = new[] { music };
 		Manager<SaveGameManager>();
 		Manager<CrossPlatformInput>();
 	}
@@ -136,9 +153,10 @@ public static class Scenes
 		Actor(player.gameObject.AddComponent<Character>());
 	}
 
-	// A character's model: its animations are blank clips (the art is missing) under the names the code plays.
+	// A character: a walking pace, and its animations as blank clips (the art is missing) under the names the code plays.
 	static void Actor(Character character)
 	{
+		character.WalkSpeed = 1f;
 		Animation animation = character.gameObject.AddComponent<Animation>();
 		foreach (string clip in new[] { character.IdleAnimName, character.GetWalkAnimationName(), "Run" })
 			animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
@@ -153,7 +171,11 @@ public static class Scenes
 			typeof(MapUIPanel), typeof(RadialMenuPanel), typeof(HotspotPanel), typeof(ConversationPanel), typeof(LoadSavePanel),
 			typeof(MainMenuSettings), typeof(LoadingScreen), typeof(HelpPanel), typeof(BusyPanel), typeof(CameraBlink) })
 			Child(ui, t);
+		ui.GetComponentInChildren<MainMenuSettings>().InGame = true;
 		Wire(ui);
+		// Each map location leads to the scene named after it.
+		foreach (MapLocationButton location in ui.GetComponentsInChildren<MapLocationButton>(true))
+			location.Scene = location.Location.ToString();
 		return ui;
 	}
 
@@ -221,7 +243,7 @@ public static class Scenes
 					if (owner.GetComponentInChildren(t) == null) todo.Enqueue((Child(owner.gameObject, t), depth));
 			if (depth > 4 || owner.GetType().Namespace == "UnityEngine") continue;
 			FieldInfo[] fields = owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
-				.Where(f => !f.IsInitOnly).OrderBy(f => f.FieldType == typeof(UIPanel) ? 0 : Same.ContainsKey(Key(owner, f)) ? 2 : 1).ToArray();
+				.Where(f => !f.IsInitOnly && !Empty.Contains(Key(owner, f))).OrderBy(f => f.FieldType == typeof(UIPanel) ? 0 : Same.ContainsKey(Key(owner, f)) ? 2 : 1).ToArray();
 			foreach (FieldInfo f in fields)
 			{
 				Type t = f.FieldType;
@@ -229,9 +251,9 @@ public static class Scenes
 				if (t == typeof(string) && value == null) f.SetValue(owner, "");
 				else if (t.IsArray)
 				{
-					// An array of things that each stand for an item (belt art, screen items) holds one for every item.
-					FieldInfo item = t.GetElementType().GetFields().FirstOrDefault(i => i.FieldType == typeof(PublicConstants.ItemType));
-					Array items = Enum.GetValues(typeof(PublicConstants.ItemType));
+					// An array of things that each stand for an item (belt art, screen items) or a map location holds one for every one.
+					FieldInfo item = t.GetElementType().GetFields().FirstOrDefault(i => i.FieldType == typeof(PublicConstants.ItemType) || i.FieldType == typeof(PublicConstants.MapLocation));
+					Array items = Enum.GetValues(item != null ? item.FieldType : typeof(PublicConstants.ItemType));
 					Sizes.TryGetValue(Key(owner, f), out int size);
 					Array a = (Array)value ?? Array.CreateInstance(t.GetElementType(), item != null ? items.Length : size);
 					for (int i = 0; i < a.Length; i++)
@@ -262,7 +284,7 @@ public static class Scenes
 	{
 		if (t == typeof(TextAsset)) return null;
 		if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name };
-		if (t == typeof(Material)) return new Material((Shader)null) { name = name };
+		if (t == typeof(Material)) return new Material(Shader.Find("Diffuse")) { name = name };
 		if (t == typeof(AudioClip) || t == typeof(AnimationClip)) return Activator.CreateInstance(t);
 		if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
 			return t.IsClass && t.IsSerializable && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
@@ -327,7 +349,10 @@ public static class Scenes
 	{
 		if (!go.activeInHierarchy) return;
 		UILabel label = go.GetComponent<UILabel>();
-		Console.WriteLine(new string(' ', depth * 2) + go.name + (label != null && label.text != "" ? " \"" + label.text + "\"" : ""));
+		AudioSource audio = go.GetComponent<AudioSource>();
+		Console.WriteLine(new string(' ', depth * 2) + go.name + (label != null && label.text != "" ? " \"" + label.text + "\"" : "")
+			+ (go.GetComponent<Character>() != null ? " at " + go.transform.position : "")
+			+ (audio != null && audio.isPlaying ? " playing " + audio.clip.name + " at volume " + audio.volume : ""));
 		foreach (Transform child in go.transform) List(child.gameObject, depth + 1);
 	}
 }

@@ -301,7 +301,14 @@ public class ProfileManager : MonoBehaviour
 
         if (File.Exists(Path))
         {
-            LoadProper(Path);
+            try
+            {
+                LoadProper(Path);
+            }
+            catch (System.Exception)
+            {
+                SetDefaults();
+            }
             ApplyGraphicsSettings();
         }
         else

@@ -128,7 +128,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				return new[] { new Resolution { width = 1024, height = 576 }, new Resolution { width = 1280, height = 720 },
+				return new[] { new Resolution { width = 1024, height = 576 }, new Resolution { width = 1024, height = 768 },
+					new Resolution { width = 1280, height = 720 },
 					new Resolution { width = 1600, height = 900 }, new Resolution { width = 1920, height = 1080 } };
 			}
 		}
