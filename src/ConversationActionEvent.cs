@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Preloads a conversation, opens it and runs until it ends. A locked-down player character plays
-/// its lockdown conversation instead, unless the conversation may bypass the lockdown.
+/// Preloads a conversation, opens it and runs until it ends, then unloads it so that it can play again.
+/// A locked-down player character plays its lockdown conversation instead, unless the conversation
+/// may bypass the lockdown.
 /// </summary>
 public class ConversationActionEvent : ActionQueueEvent
 {
@@ -50,6 +51,7 @@ public class ConversationActionEvent : ActionQueueEvent
 
 	public override void Finish()
 	{
+		Convo.Unload();
 		Convo = null;
 	}
 }

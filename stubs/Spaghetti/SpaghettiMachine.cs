@@ -12,7 +12,11 @@
 //   slot Character 3
 //   slot Delay 0.5
 //   slot Dialogue Hello there.
+//   slot Voice Hello
+//   slot LipSyncAnim
 //   out Next
+// GraphReader reads some slots without looking first: a line of dialogue needs Character, Dialogue, Voice and
+// LipSyncAnim (empty for none), and a MenuItem or QuickMenuItem panel needs an "out Conditions" line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

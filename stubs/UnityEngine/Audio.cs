@@ -92,8 +92,9 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// No resources are shipped with the project: nothing is found.
-		public static Object Load(string path) { return null; }
+		// The resources that src loads are animations, whose art is missing: a path loads a blank clip, one second long,
+		// named after its last part.
+		public static Object Load(string path) { return new AnimationClip { name = Path.GetFileName(path), length = 1f }; }
 		public static void UnloadUnusedAssets() { }
 	}
 
@@ -126,10 +127,10 @@ namespace UnityEngine
 			return AudioClip.FromFile(bytes ?? new byte[0], audioType, Path.GetFileNameWithoutExtension(m_Path));
 		}
 
-		// The bundle's art is missing: its main asset is a blank clip named after the file.
+		// The bundle's art is missing: its main asset is a blank clip, one second long, named after the file.
 		public AssetBundle assetBundle
 		{
-			get { return new AssetBundle { mainAsset = new AnimationClip { name = Path.GetFileNameWithoutExtension(m_Path) } }; }
+			get { return new AssetBundle { mainAsset = new AnimationClip { name = Path.GetFileNameWithoutExtension(m_Path), length = 1f } }; }
 		}
 	}
 }

@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+// Pointing at hotspots, clicking them, the verb wheel and the queue of walking, turning and talking.
+public class HotspotTests
+{
+	static readonly Vector3 At = new Vector3(2, 0, 2);
+
+	static bool Flashing(Hotspot H)
+	{
+		return (bool)typeof(HighlightableObject).GetField("flashing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+			.GetValue(H.GetComponent<HighlightableObject>());
+	}
+
+	[Fact]
+	public void PointingAtAHotspotShowsItsNameAndHighlightsIt()
+	{
+		Hotspot Box = null;
+		Stage.NewGame(() => Box = Stage.Hotspot("Box", At, (typeof(SimpleConversation), HotspotAction.ActionType.Examine, "ExamineBox.txt")));
+		UILabel Name = HotspotPanel.GetInstance().HotspotDisplayNameLabel;
+		Stage.Point(At);
+		Program.Frames(0.5f);
+		Assert.True(Name.gameObject.activeInHierarchy);
+		Assert.Equal("Box", Name.text);
+		Assert.True(Flashing(Box));
+		Assert.Same(Box, HotspotManager.GetInstance().GetHighlightedHotspot());
+
+		Stage.Point(new Vector3(-3, 0, 0));
+		Program.Frames(0.5f);
+		Assert.False(Name.gameObject.activeInHierarchy);
+		Assert.False(Flashing(Box));
+		Assert.Null(HotspotManager.GetInstance().GetHighlightedHotspot());
+	}
+
+	[Fact]
+	public void ExamineWalksThereTurnsAndPlaysTheLinesInOrder()
+	{
+		Stage.NewGame(() => Stage.Hotspot("Box", At, (typeof(GetCloseConversation), HotspotAction.ActionType.Examine, "ExamineBox.txt")));
+		Transform Player = PlayerCharacter.GetCurrentCharacter().transform;
+		Stage.Click(At, 1f);
+		Assert.Equal(CharacterState.State.Walking, PlayerCharacter.GetCurrentCharacter().GetCurrentState());
+		Assert.Empty(Reader.Lines);
+
+		Program.Frames(5f);
+		Vector3 ToBox = At - Player.position;
+		ToBox.y = 0;
+		Assert.True(ToBox.magnitude < 0.2f, Player.position.ToString());
+		Assert.True(Vector3.Dot(Player.forward, ToBox.normalized) > 0.999f, Player.forward.ToString());
+		Assert.Equal(new[] { "A plain box.", "Nothing inside." }, Reader.Lines);
+		Assert.Equal(SaveGameLogEntry.LogEntryType.Examine, SaveGameManager.GetInstance().GetCurrentData().GetLog()[0].Type);
+	}
+
+	[Fact]
+	public void SeveralActionsOpenTheWheelAndUsePlaysTheUseConversation()
+	{
+		Stage.NewGame(() => Stage.Hotspot("Crate", At, (typeof(SimpleConversation), HotspotAction.ActionType.Examine, "ExamineBox.txt"),
+			(typeof(SimpleConversation), HotspotAction.ActionType.Use, "UseCrate.txt")));
+		Stage.Click(At, 1f);
+		Assert.True(RadialMenuPanel.GetInstance().Panel.gameObject.activeInHierarchy);
+		Assert.NotNull(GameObject.Find("Examine"));
+		Assert.Null(GameObject.Find("Speak"));
+
+		Program.Command("send Use OnPress true");
+		Program.Frames(3f);
+		Assert.False(RadialMenuPanel.GetInstance().Panel.gameObject.activeInHierarchy);
+		Assert.Equal(new[] { "It won't budge." }, Reader.Lines);
+		SaveGameLogEntry Entry = Assert.Single(SaveGameManager.GetInstance().GetCurrentData().GetLog());
+		Assert.Equal(SaveGameLogEntry.LogEntryType.Use, Entry.Type);
+		Assert.Equal("Crate", Entry.Data1);
+	}
+}
