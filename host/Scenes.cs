@@ -41,8 +41,8 @@ public static class Scenes
 		{ "RadialMenuPanel.ExamineButton", "Examine" }, { "RadialMenuPanel.UseButton", "Use" },
 		{ "RadialMenuPanel.SpeakButton", "Speak" }, { "RadialMenuPanel.TakeButton", "Take" },
 	};
-	// Fields a scene leaves empty (an inventory screen slot holds no item until the screen opens).
-	static readonly HashSet<string> Empty = new HashSet<string> { "InventorySlot.Item" };
+	// Fields a scene leaves empty (an inventory screen slot holds no item until the screen opens; the title has no UI prefab).
+	static readonly HashSet<string> Empty = new HashSet<string> { "InventorySlot.Item", "UIManager.UIPrefab" };
 
 	// Components that a script finds on its own object (Own) or below it (Below) rather than through a field.
 	static readonly Dictionary<Type, Type[]> Own = new Dictionary<Type, Type[]>
@@ -91,7 +91,9 @@ public static class Scenes
 			case "Menu":
 				Manager<ProfileManager>();
 				Managers();
-				Manager<UIManager>().UIPrefab = MenuUI();
+				// The title's UI is the scene's own; its UIManager has no prefab and is there to end a game's UI.
+				MenuUI();
+				Manager<UIManager>();
 				Manager<SceneManager>();
 				break;
 			case "Credits":
@@ -164,7 +166,8 @@ public static class Scenes
 
 	static GameObject GameUI()
 	{
-		GameObject ui = Prefab("GameUI");
+		GameObject ui = UI("GameUI");
+		EngineLoop.MakePrefab(ui);
 		Child<UserInterfaceCamera>(ui);
 		Child<MainMenuRoot>(ui).InGame = true;
 		foreach (Type t in new[] { typeof(GameUIPanel), typeof(InventoryPanel), typeof(InventoryScreenPanel), typeof(TaskListPanel),
@@ -192,18 +195,15 @@ public static class Scenes
 		return go.GetComponent(t);
 	}
 
-	static GameObject Prefab(string name)
+	// A UI is kept from scene to scene: the game's across game scenes, the title's into the game, where UIManager swaps it.
+	static GameObject UI(string name)
 	{
-		GameObject root = new GameObject(name, typeof(UIPrefabExists));
-		EngineLoop.MakePrefab(root);
-		return root;
+		return new GameObject(name, typeof(UIPrefabExists), typeof(DontDestroyMe));
 	}
 
-	static GameObject MenuUI()
+	static void MenuUI()
 	{
-		// The title's UI is kept into the game scene, where UIManager swaps it for the game's UI.
-		GameObject ui = Prefab("MenuUI");
-		ui.AddComponent<DontDestroyMe>();
+		GameObject ui = UI("MenuUI");
 		Child<UserInterfaceCamera>(ui);
 		MainMenuRoot root = Child<MainMenuRoot>(ui);
 		root.VersionText = new TextAsset(Version());
@@ -217,7 +217,6 @@ public static class Scenes
 		// The title menu has no Resume or Save.
 		root.ResumeGameButton.gameObject.SetActive(false);
 		root.SaveGameButton.gameObject.SetActive(false);
-		return ui;
 	}
 
 	static string Version()

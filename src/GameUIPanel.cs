@@ -426,7 +426,7 @@ public class GameUIPanel : MonoBehaviour
 				}
 				MapUIPanel mapPanel = MapUIPanel.GetInstance();
 				if(Input.GetKeyDown(KeyCode.M)) {
-					if(mapPanel.IsOpen())
+					if(mapPanel.IsOpen() && mapPanel.ExitButton.gameObject.activeSelf)
 						mapPanel.Close();
 				}
 			}

@@ -127,6 +127,7 @@ public class ReceiveItemNode : ConversationNode
 
 	protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes, bool bFF)
 	{
+		bFlagsFixed = bFF;
 		OnPreloadComplete = PreloadingCompletes;
 		
 		bReceivingAnimStreamed = false;

@@ -14,6 +14,7 @@ public class SaveLoadTests
 	static void Boot(string Folder)
 	{
 		Dir = Folder;
+		Fresh.Statics();
 		Program.Start(Folder);
 		EngineLoop.SceneBuilder = Name =>
 		{

@@ -147,6 +147,7 @@ public class SettingsTests
 		Send("SettingsButton", "SubtitlesOptionsButton/LeftButton");
 		Program.Command("key Escape");
 
+		Fresh.Statics();
 		Program.Start(Data);
 		Program.Frames(1f);
 		Assert.False(ProfileManager.GetInstance().GetShowSubtitles());
@@ -157,6 +158,7 @@ public class SettingsTests
 	{
 		string Data = Directory.CreateTempSubdirectory("game").FullName;
 		File.WriteAllText(Data + "/Profile.xml", "<Profile Subtitles=\"False\"");
+		Fresh.Statics();
 		Program.Start(Data);
 		Program.Frames(1f);
 		ProfileManager P = ProfileManager.GetInstance();

@@ -11,6 +11,7 @@ static class Stage
 	public static void NewGame(Action Extras)
 	{
 		Data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Game.Tests", Guid.NewGuid().ToString("N"));
+		Fresh.Statics();
 		Program.Start(Data);
 		Reader.Lines.Clear();
 		EngineLoop.SceneBuilder = Name =>

@@ -8,6 +8,7 @@ public class StartTests
 {
 	internal static void Boot(bool Gamepad = false)
 	{
+		Fresh.Statics();
 		Program.Start(Directory.CreateTempSubdirectory("game").FullName);
 		if (Gamepad)
 			Input.PlugJoystick("Gamepad");
