@@ -38,7 +38,7 @@ public class PlayCutsceneNode : ConversationNode
         fTime = 0;
         bStarted = true;
         Cutscene.SetPlaybackTime(0);
-        Cutscene.Play();
+        CutsceneManager.GetInstance().PlayCutscene(CutsceneName);
 		 
     }
 

@@ -57,7 +57,7 @@ public class SuperiorAnimationCutsceneEvent : USEventBase
 
         if (wrapMode == WrapMode.Loop)
         {
-            CharacterAnimationController act = AffectedObject.GetComponent<Character>().PlayAnimation(animationClip.name, 1f, BlendTime);
+            CharacterAnimationController act = AffectedObject.GetComponent<Character>().PlayAnimation(animationClip.name, BlendTime, 1f);
             state = act.GetAnimState();
         }
         else

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static List<Object> m_PendingDestroy = new List<Object>();
 		internal static string m_PendingLevel;
 		static bool m_Building;
+		static int m_Frame;
 		static readonly Dictionary<string, int> m_LevelIndex = new Dictionary<string, int>();
 		static readonly Dictionary<(Type, string), MethodInfo> m_Methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -72,6 +73,7 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime)
 		{
 			Time.Advance(deltaTime);
+			m_Frame++;
 			foreach (MonoBehaviour mb in Scripts())
 				if (Live(mb) && mb.m_Awake && !mb.m_Started)
 				{
@@ -80,9 +82,10 @@ namespace UnityEngine
 				}
 			Each("FixedUpdate");
 			Each("Update");
+			// A coroutine that ran to a yield in this frame (started or resumed) next resumes in a later frame.
 			foreach (MonoBehaviour mb in Scripts())
 				foreach (Coroutine co in mb.m_Coroutines.ToArray())
-					if (Ready(co)) Step(co);
+					if (co.m_Frame != m_Frame && Ready(co)) Step(co);
 			Each("LateUpdate");
 			foreach (GameObject go in SceneObjects())
 			{
@@ -175,6 +178,7 @@ namespace UnityEngine
 
 		internal static void Step(Coroutine co)
 		{
+			co.m_Frame = m_Frame;
 			try
 			{
 				if (co.m_Routine.MoveNext())

@@ -1,5 +1,6 @@
 // Stand-in for Unity's NavMesh, NavMeshAgent and NavMeshPath: plain, written from this project's callers.
-// There is no baked mesh: every point is walkable and an agent's path is the straight line to its destination.
+// There is no baked mesh: every point is walkable and an agent's path is the straight line to its destination, on
+// the level floor it stands on (a destination above or below it is taken at the agent's height).
 namespace UnityEngine
 {
 	public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -42,7 +43,7 @@ namespace UnityEngine
 
 		public bool SetDestination(Vector3 target)
 		{
-			destination = target;
+			destination = new Vector3(target.x, transform.position.y, target.z);
 			m_HasPath = true;
 			return true;
 		}

@@ -241,6 +241,7 @@ namespace UnityEngine
 		internal MonoBehaviour m_Owner;
 		internal object m_Waiting;
 		internal bool m_Done;
+		internal int m_Frame;
 	}
 
 	public sealed class WaitForSeconds

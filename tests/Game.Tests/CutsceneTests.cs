@@ -1,0 +1,147 @@
+using UnityEngine;
+using Xunit;
+
+// Cutscenes: a conversation plays a sequence whose events act at their times, and the conversation it leaves pending follows.
+public class CutsceneTests
+{
+	// The sequence named Intro, which CutsceneManager holds and Graphs/Cutscene.txt plays.
+	static USSequencer Intro()
+	{
+		USSequencer S = new GameObject("Intro", typeof(USSequencer)).GetComponent<USSequencer>();
+		((CutsceneManager)Object.FindObjectOfType(typeof(CutsceneManager))).Cutscenes = new[] { S };
+		return S;
+	}
+
+	static T Event<T>(USSequencer S, float At, float For) where T : USEventBase
+	{
+		T E = new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();
+		E.transform.parent = S.transform;
+		E.Firetime = At;
+		E.Duration = For;
+		return E;
+	}
+
+	// Runs frames until the sequence has played for T seconds, or has finished.
+	static void Until(USSequencer S, float T)
+	{
+		bool Began = false;
+		for (int i = 0; i < 300 && S.RunningTime < T && !(Began && !S.IsPlaying); i++)
+		{
+			Program.Command("frames 1");
+			Began |= S.IsPlaying;
+		}
+	}
+
+	static Character Player()
+	{
+		return CharacterTests.PlayerObject().GetComponent<Character>();
+	}
+
+	[Fact]
+	public void PlayCutsceneSpeaksTheLineOnItsTimelineThenThePendingConversationPlays()
+	{
+		USSequencer S = null;
+		Stage.NewGame(() =>
+		{
+			S = Intro();
+			Event<BeginConversationCutsceneEvent>(S, 0, 0).Conversation = Stage.Graph("AfterCutscene.txt");
+			DialogueCutsceneEvent Line = Event<DialogueCutsceneEvent>(S, 0.5f, 1.4f);
+			Line.Char = Player();
+			Line.Dialogue = "Curtain up!";
+			Line.LipSyncAnim = "Lipsync/Scene5/Player/CurtainUp";
+			Line.AudioClip = "CurtainUp";
+			Line.Anim = new AnimationClip { name = "Talk", length = 1f };
+			Event<EndDialogueCutsceneEvent>(S, 2f, 0);
+		});
+		AudioTests.Wav("CurtainUp", 1f);
+		CharacterTests.Begin("Cutscene.txt");
+		Until(S, 0.4f);
+		Assert.Empty(Reader.Lines);
+
+		Until(S, 1.2f);
+		Assert.Equal(new[] { "Curtain up!" }, Reader.Lines);
+		AudioSource Voice = AudioManager.GetInstance().GetComponent<AudioSource>();
+		Assert.True(Voice.isPlaying);
+		Assert.Equal("CurtainUp", Voice.clip.name);
+		Assert.Equal(ProfileManager.GetInstance().GetVoiceVolume(), Voice.volume);
+		Assert.Equal("Talk", Player().GetAnimationController().GetAnimState(2).name);
+
+		Until(S, 2.1f);
+		Assert.False(S.IsPlaying);
+		Assert.False(ConversationPanel.GetInstance().DialogueLabel.gameObject.activeInHierarchy);
+		Program.Frames(6f);
+		Assert.Equal(new[] { "Curtain up!", "What a show." }, Reader.Lines);
+	}
+
+	[Fact]
+	public void CutsceneEventsAnimateTheCharacterSwitchAndTwirlTheCameraPlayTheEffectAndOpenTheCurtain()
+	{
+		USSequencer S = null;
+		GameCamera Closeup = null;
+		AudioSource Gong = null;
+		Curtain Drape = null;
+		Stage.NewGame(() =>
+		{
+			S = Intro();
+			CharacterAnimationCutsceneEvent Bow = Event<CharacterAnimationCutsceneEvent>(S, 0, 1);
+			Bow.Char = Player();
+			Bow.Anim = new AnimationClip { name = "Bow", length = 1f };
+			VariableSpeedCharacterAnimationCutsceneEvent Spin = Event<VariableSpeedCharacterAnimationCutsceneEvent>(S, 1, 1);
+			Spin.Char = Player();
+			Spin.Anim = new AnimationClip { name = "Spin", length = 2f };
+			Spin.PlaybackSpeed = 2;
+			Closeup = CameraTests.GameCam("Closeup");
+			Event<SwitchGameCameraCutsceneEvent>(S, 0, 0).Cam = Closeup;
+			Event<CameraTransitionCutsceneEvent>(S, 0, 2.5f).Cam = Closeup;
+			PlaySoundEffect Effect = Event<PlaySoundEffect>(S, 0.5f, 1);
+			Effect.Effect = Gong = AudioTests.Effect("Gong", 1f);
+			Effect.Volume = 0.5f;
+			Drape = new GameObject("Curtain").AddComponent<Curtain>();
+			Drape.Bones = new Transform[3];
+			for (int i = 0; i < 3; i++)
+				(Drape.Bones[i] = new GameObject("Bone" + i).transform).parent = Drape.transform;
+			Drape.TotalTime = 1;
+			Drape.SoundEffect = AudioTests.Effect("Swish", 1f);
+			Event<CurtainOpenCutsceneEvent>(S, 1, 1).MyCurtain = Drape;
+		});
+		TwirlEffect Twirl = Closeup.GetComponent<TwirlEffect>();
+		CharacterAnimationController Anims = Player().GetAnimationController();
+		CharacterTests.Begin("Cutscene.txt");
+
+		Until(S, 0.6f);
+		Assert.Same(Closeup, CameraManager.GetInstance().GetCurrentCamera());
+		Assert.True(Twirl.enabled);
+		Assert.InRange(Twirl.angle, 10f, 170f);
+		Assert.Equal("Bow", Anims.GetAnimState(2).name);
+		Assert.Equal(S.RunningTime, Anims.GetAnimState(2).time, 2);
+		Assert.True(Gong.isPlaying);
+		Assert.Equal(0.5f * ProfileManager.GetInstance().GetEffectsVolume(), Gong.volume);
+
+		Until(S, 1.6f);
+		Assert.Equal("Spin", Anims.GetAnimState(2).name);
+		Assert.Equal(2 * (S.RunningTime - 1), Anims.GetAnimState(2).time, 2);
+		Assert.Equal(0.01f, Drape.Bones[1].localScale.x, 4);
+		Assert.Equal(1f, Drape.Bones[2].localScale.x);
+
+		Until(S, 3f);
+		Assert.False(Twirl.enabled);
+	}
+
+	// SuperiorAnimationCutsceneEvent played a looping clip with its blend time and speed swapped: it faded in over a
+	// second at the blend time's speed.
+	[Fact]
+	public void ASuperiorLoopFadesInOverItsBlendTime()
+	{
+		Stage.NewGame(() =>
+		{
+			SuperiorAnimationCutsceneEvent Wave = Event<SuperiorAnimationCutsceneEvent>(Intro(), 0, -1);
+			Wave.AffectedObject = CharacterTests.PlayerObject();
+			Wave.animationClip = new AnimationClip { name = "Wave", length = 1f };
+			Wave.wrapMode = WrapMode.Loop;
+		});
+		CharacterTests.Begin("Cutscene.txt");
+		Program.Frames(0.5f);
+		Assert.Equal("Wave", Player().GetAnimationController().GetAnimState(2).name);
+		Assert.Equal(1f, Player().GetAnimationController().GetAnimState(2).weight);
+	}
+}
