@@ -286,7 +286,7 @@ public static class Scenes
 		if (t == typeof(Material)) return new Material(Shader.Find("Diffuse")) { name = name };
 		if (t == typeof(AudioClip) || t == typeof(AnimationClip)) return Activator.CreateInstance(t);
 		if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
-			return t.IsClass && t.IsSerializable && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
+			return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
 		if (t.IsAbstract) return null;
 		if (t.GetMethod("GetInstance", BindingFlags.Static | BindingFlags.Public, Type.EmptyTypes) != null)
 		{
