@@ -14,8 +14,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float orthographicSize = 5f;
+		internal float orthographicSize = 5f;
 		public bool isOrthoGraphic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public float aspect = 16f / 9f;
@@ -89,8 +88,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public bool Create() { return true; }
 	}
 
