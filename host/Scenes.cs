@@ -91,7 +91,7 @@ public static class Scenes
 			case "Menu":
 				Manager<ProfileManager>();
 				Managers();
-				// The title's UI is the scene's own; its UIManager has no prefab and is there to end a game's UI.
+				// The title's UI is the scene's own; its UIManager (as the credits') has no prefab and is there to end a game's UI.
 				MenuUI();
 				Manager<UIManager>();
 				Manager<SceneManager>();
@@ -99,6 +99,7 @@ public static class Scenes
 			case "Credits":
 				Managers();
 				Manager<CreditsSceneManager>();
+				Manager<UIManager>();
 				Manager<ScrollCredits>().LoopPosition = 10f;
 				break;
 			default:

@@ -145,13 +145,14 @@ public class StartTests
 	}
 
 	[Fact]
-	public void CreditsScrollAndAClickReturnsToTheMenu()
+	public void CreditsEndTheGamesUIScrollAndAClickReturnsToTheMenu()
 	{
-		Boot();
-		Application.LoadLevel("Credits");
-		Program.Frames(1f);
+		NewGame();
+		LoadingScreen.GetInstance().LoadLevel("Credits");
+		Program.Frames(3f);
 		ScrollCredits Credits = Object.FindObjectOfType(typeof(ScrollCredits)) as ScrollCredits;
 		Assert.True(Credits.transform.localPosition.y > 0);
+		Assert.Null(Object.FindObjectOfType(typeof(UIPrefabExists)));
 		Program.Command("click");
 		Program.Frames(0.5f);
 		Assert.Equal("Menu", Application.loadedLevelName);
