@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogException(Exception e) { Write(LogType.Exception, e); }
+		internal static void LogException(Exception e) { Write(LogType.Exception, e); }
 		public static void Break() { Write(LogType.Log, "Debug.Break"); }
 
 		static void Write(LogType type, object message)

@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
+		internal float fieldOfView = 60f;
 		internal float orthographicSize = 5f;
 		public bool isOrthoGraphic;
 		public Rect rect = new Rect(0, 0, 1, 1);
