@@ -91,13 +91,15 @@ public class ActionQueueManager : MonoBehaviour
 					bQueueRunning = true;
 					Messenger<bool>.Broadcast(MessengerMessageType.ActionQueueBegins, true);
 				}
-				CurrentEvent = Queues[0].TakeNextEvent();
-				if (CurrentEvent == null)
+				// Current only once begun: an event whose Begin throws is dropped.
+				ActionQueueEvent E = Queues[0].TakeNextEvent();
+				if (E == null)
 				{
 					EndQueue();
 					continue;
 				}
-				CurrentEvent.Begin();
+				E.Begin();
+				CurrentEvent = E;
 			}
 
 			if (CurrentEvent.Update())

@@ -407,6 +407,7 @@ public class Character : MonoBehaviour
 
 	public void BeginWalking(GamepadController G)
 	{
+		KeepTruePosition = false;
         SetCurrentState(new FreeWalkingState(this, G));	
 	}
 	

@@ -111,7 +111,7 @@ public class Curtain : MonoBehaviour
                 Bones[CurrentBoneI].localScale = Vector3.Lerp(Scales[CurrentBoneI], OpenScales[CurrentBoneI], BoneTime / TimePerBone);
 
                 // handle the rest of the bones	
-                for (int i = (Bones.Length - 2) - CurrentBone; i > CurrentBoneI; --i)
+                for (int i = Bones.Length - 2; i > CurrentBoneI; --i)
                 {
                     Bones[i].localScale = OpenScales[i];
                 }

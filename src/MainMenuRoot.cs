@@ -399,6 +399,7 @@ public class MainMenuRoot : MonoBehaviour
 
 		LastInput = L;
 		SaveGameManager.GetInstance().ClearCurrentData();		
+		Close();
 		LoadingScreen.GetInstance().LoadLevel("Tutorial", false);		
 	}
 
@@ -407,6 +408,7 @@ public class MainMenuRoot : MonoBehaviour
 		Click();		
 		LastInput = L;
 		SaveGameManager.GetInstance().ClearCurrentData();
+		Close();
 		LoadingScreen.GetInstance().LoadLevel("Scene5", false);		
 	}
 

@@ -153,15 +153,18 @@ public class ConversationTests
 		System.Console.SetOut(Log);
 		try
 		{
-			Stage.NewGame(() => { Scene().OpeningConversations = new[] { Opening("Unknown.txt") }; Talk("Box", At, "ExamineBox.txt"); });
+			Stage.NewGame(() => { Scene().OpeningConversations = new[] { Opening("Unknown.txt") }; Talk("Box", At, "ExamineBox.txt"); Talk("Odd", Elsewhere, "Unknown.txt"); });
 			Stage.Point(At + new Vector3(0, 0.5f, 0));
 			Program.Frames(0.5f);
+			Assert.Empty(Reader.Lines);
+			Assert.Equal("Box", HotspotPanel.GetInstance().HotspotDisplayNameLabel.text);
+			Stage.Click(Elsewhere, 1f);
+			Stage.Click(At, 3f);
 		}
 		finally { System.Console.SetOut(Console); }
 		Assert.Contains("Unknown ConversationNode Type: Teleport", Log.ToString());
 		Assert.Contains("FirstNode Is Null!", Log.ToString());
 		Assert.Contains("Exception: System.NullReferenceException", Log.ToString());
-		Assert.Empty(Reader.Lines);
-		Assert.Equal("Box", HotspotPanel.GetInstance().HotspotDisplayNameLabel.text);
+		Assert.Equal(new[] { "A plain box.", "Nothing inside." }, Reader.Lines);
 	}
 }

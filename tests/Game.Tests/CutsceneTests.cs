@@ -100,7 +100,8 @@ public class CutsceneTests
 			Drape.Bones = new Transform[3];
 			for (int i = 0; i < 3; i++)
 				(Drape.Bones[i] = new GameObject("Bone" + i).transform).parent = Drape.transform;
-			Drape.TotalTime = 1;
+			// Half-second bones would open on frame times: these pass a bone between two frames.
+			Drape.TotalTime = 1.1f;
 			Drape.SoundEffect = AudioTests.Effect("Swish", 1f);
 			Event<CurtainOpenCutsceneEvent>(S, 1, 1).MyCurtain = Drape;
 		});

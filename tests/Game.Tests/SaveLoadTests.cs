@@ -117,6 +117,19 @@ public class SaveLoadTests
 		Assert.False(Door.HasDefaultAction());
 		Assert.Equal(new Vector3(3, 0, 4), PlayerCharacter.GetCurrentCharacter().transform.position);
 		Assert.False(LoadingScreen.GetInstance().IsActive());
+
+		// The stick walks the player on from where the save put him.
+		ProfileManager.GetInstance().SetControls(ProfileManager.ControlType.Controller);
+		try
+		{
+			for (int i = 0; i < 30; i++)
+				Program.Command("axis Horizontal 1");
+			Assert.InRange(PlayerCharacter.GetCurrentCharacter().transform.position.x, 3.9f, 4.1f);
+		}
+		finally
+		{
+			ProfileManager.GetInstance().SetControls(ProfileManager.ControlType.PointAndClick);
+		}
 	}
 
 	[Fact]

@@ -116,6 +116,22 @@ public class StartTests
 	}
 
 	[Fact]
+	public void NewGameAndHelpFromThePauseMenuCloseIt()
+	{
+		foreach (string Button in new[] { "NewGameButton", "HelpButton" })
+		{
+			NewGame();
+			List<string> Heard = Listen(MessengerMessageType.ResumeGame);
+			Program.Command("key Escape");
+			Program.Command("send " + Button + " OnClick");
+			Program.Frames(1f);
+			Assert.Equal(Button == "HelpButton" ? "Tutorial" : "Scene5", Application.loadedLevelName);
+			Assert.False(Active("ResumeGameButton"));
+			Assert.Equal(new[] { "ResumeGame" }, Heard);
+		}
+	}
+
+	[Fact]
 	public void PauseMenuOpensLoadSaveAndSettings()
 	{
 		NewGame();
