@@ -21,6 +21,7 @@ public class AudioManager : MonoBehaviour
     
     protected MusicModeType CurrentMusicMode = MusicModeType.None;
     protected BackgroundTrack CurrentBackgroundTrack;
+    protected CharacterTrack CurrentCharacterTrack;
 
     protected bool bMusicDucked = false;
     protected bool bDuckingIn = false;
@@ -55,6 +56,11 @@ public class AudioManager : MonoBehaviour
                 }
                     break;
             case MusicModeType.Character:
+                if (!bMusicDucked || (bDuckingIn && DuckTime > 0.25f))
+                {
+                    CurrentCharacterTrack.Source.volume = MV;
+                }
+                break;
             default:
                 break;
         }
@@ -80,6 +86,22 @@ public class AudioManager : MonoBehaviour
         }
     }
 
+    public void PlayCharacterTrack(PublicConstants.Character C)
+    {
+        foreach (CharacterTrack CT in CharacterTracks)
+        {
+            if (CT.Char == C)
+            {
+                StopCurrentTrack();
+                CurrentCharacterTrack = CT;
+                CurrentCharacterTrack.Source.Play();
+                CurrentCharacterTrack.Source.volume = CurrentProfile.GetMusicVolume();
+                CurrentMusicMode = MusicModeType.Character;
+                return;
+            }
+        }
+    }
+
     // Kill whatever was going on
     private void StopCurrentTrack()
     {
@@ -89,6 +111,8 @@ public class AudioManager : MonoBehaviour
                 CurrentBackgroundTrack.Source.Stop();
                 break;
             case MusicModeType.Character:
+                CurrentCharacterTrack.Source.Stop();
+                break;
             default:
                 break;
         }
@@ -132,6 +156,8 @@ public class AudioManager : MonoBehaviour
                 }
                 break;
             case MusicModeType.Character:
+                TargetVolume = CurrentCharacterTrack.Source.volume;
+                break;
             default:
                 break;
         }
@@ -161,6 +187,8 @@ public class AudioManager : MonoBehaviour
                 }
                 break;
             case MusicModeType.Character:
+                CurrentCharacterTrack.Source.volume = TargetVolume;
+                break;
             default:
                 break;
         }
@@ -183,6 +211,13 @@ public class AudioManager : MonoBehaviour
                 }
                 break;
             case MusicModeType.Character:
+                if (CurrentCharacterTrack.Source.timeSamples >= CurrentCharacterTrack.EndPoint
+                    || !CurrentCharacterTrack.Source.isPlaying)
+                {
+                    CurrentCharacterTrack.Source.Play();
+                    CurrentCharacterTrack.Source.timeSamples = CurrentCharacterTrack.LoopPoint;
+                }
+                break;
             default:
                 break;
         }
@@ -206,6 +241,12 @@ public class AudioManager : MonoBehaviour
                     }
                     break;
                 case MusicModeType.Character:
+                    DuckSource = CurrentCharacterTrack.Source.volume;
+                    DuckDestination = CurrentProfile.GetMusicVolume() * 0.1f;
+                    bMusicDucked = true;
+                    bDuckingIn = true;
+                    DuckTime = 0.0f;
+                    break;
                 default:
                     break;
             }
@@ -228,6 +269,12 @@ public class AudioManager : MonoBehaviour
                     }
                     break;
                 case MusicModeType.Character:
+                    DuckSource = CurrentCharacterTrack.Source.volume;
+                    DuckDestination = CurrentProfile.GetMusicVolume();
+                    bMusicDucked = true;
+                    bDuckingIn = false;
+                    DuckTime = 0.0f;
+                    break;
                 default:
                     break;
             }

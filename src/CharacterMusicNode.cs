@@ -33,6 +33,7 @@ public class CharacterMusicNode : ConversationNode
     public override void Begin()
     {
         AudioManager AM = AudioManager.GetInstance();
+        AM.PlayCharacterTrack(Char);
     }
 
     public override bool CanFinishInstantly()

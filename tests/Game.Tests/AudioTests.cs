@@ -69,4 +69,39 @@ public class AudioTests
 		Assert.False(Hum.isPlaying);
 		Assert.Equal(Profile.GetMusicVolume(), Music.volume, 4);
 	}
+
+	[Fact]
+	public void TheCharacterMusicNodePlaysTheCharactersTrackUntilTheConversationEnds()
+	{
+		AudioSource Track = null;
+		Stage.NewGame(() =>
+		{
+			Effect("Gong", 1f);
+			CharacterTrack Theme = new GameObject("Theme", typeof(CharacterTrack), typeof(AudioSource)).GetComponent<CharacterTrack>();
+			Theme.Char = PublicConstants.Character.PurplePatriot;
+			Track = Theme.Source = Theme.GetComponent<AudioSource>();
+			Track.clip = new AudioClip { name = "Theme", length = 60f };
+			Theme.EndPoint = 60 * 44100;
+			((AudioManager)Object.FindObjectOfType(typeof(AudioManager))).CharacterTracks = new[] { Theme };
+		});
+		Wav("Luck", 1f);
+		float Volume = ProfileManager.GetInstance().GetMusicVolume();
+		AudioSource Music = AudioManager.GetInstance().BackgroundTracks[0].Source;
+		System.Func<bool> Ended = CharacterTests.Begin("CharacterMusic.txt");
+		Program.Frames(0.5f);
+		Assert.True(Track.isPlaying);
+		Assert.Equal(Volume, Track.volume);
+		Assert.False(Music.isPlaying);
+
+		for (int i = 0; i < 100 && Reader.Lines.Count == 0; i++)
+			Program.Command("frames 1");
+		Program.Frames(0.5f);
+		Assert.Equal(0.1f * Volume, Track.volume, 4);
+
+		for (int i = 0; i < 300 && !Ended(); i++)
+			Program.Command("frames 1");
+		Assert.False(Track.isPlaying);
+		Assert.True(Music.isPlaying);
+		Assert.Equal(Volume, Music.volume);
+	}
 }
