@@ -2,7 +2,7 @@
 // a controller, which the game looks for when it starts), loads the first
 // scene (one object holding InitScene), then reads commands from standard input, one a line, each followed by a
 // frame, and prints what the game logs:
-//   key K | button NAME | axis NAME V   (held for one frame)     mouse X Y | click (at the mouse position)
+//   key K | button NAME | axis NAME V | type TEXT   (for one frame)     mouse X Y | click (at the mouse position)
 //   send OBJECT MESSAGE (as NGUI sends OnClick, OnHover...)        wait SECONDS | frames N
 //   list (active objects; label texts, where characters are, sounds playing) | quit   End of input also quits.
 using System;
@@ -59,6 +59,7 @@ public static class Program
 			case "axis": Input.SetAxis(w[1], float.Parse(w[2], c)); break;
 			case "mouse": Input.SetMousePosition(float.Parse(w[1], c), float.Parse(w[2], c)); break;
 			case "click": Input.PressMouse(); break;
+			case "type": Input.TypeText(line.Substring(line.IndexOf(' ') + 1)); break;
 			case "send":
 				GameObject target = Scenes.Find(w[1]);
 				if (target == null) Console.WriteLine("no active object " + w[1]);

@@ -77,6 +77,7 @@ namespace UnityEngine
 		static bool m_MouseDown;
 
 		public static Vector3 mousePosition { get; private set; }
+		public static string inputString { get; private set; } = "";
 
 		public static bool GetKeyDown(KeyCode key) { return m_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return m_Up.Contains(key); }
@@ -93,6 +94,7 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { m_Axes[name] = value; }
 		public static void SetMousePosition(float x, float y) { mousePosition = new Vector3(x, y, 0); }
 		public static void PressMouse() { m_MouseDown = true; }
+		public static void TypeText(string text) { inputString += text; }
 
 		internal static void Reset()
 		{
@@ -101,7 +103,7 @@ namespace UnityEngine
 			m_Joysticks = new string[0];
 		}
 
-		// A key pressed this frame is up the next; buttons, axes and clicks last one frame.
+		// A key pressed this frame is up the next; buttons, axes, clicks and typed text last one frame.
 		internal static void EndFrame()
 		{
 			m_Up = m_Down;
@@ -109,6 +111,7 @@ namespace UnityEngine
 			m_Buttons.Clear();
 			m_Axes.Clear();
 			m_MouseDown = false;
+			inputString = "";
 		}
 	}
 

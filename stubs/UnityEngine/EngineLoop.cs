@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: not Unity API, the engine side that the host and the tests drive.
 // RunFrame runs one frame in Unity's order: Start for new scripts, FixedUpdate, Update, coroutines,
-// LateUpdate, OnPostRender on cameras, destroys, then a pending level load. LoadScene asks SceneBuilder
+// LateUpdate, OnPreRender and OnPostRender on cameras, OnGUI, destroys, then a pending level load. LoadScene asks SceneBuilder
 // (the host) to build the named scene with no script woken, then wakes them all, as a loaded scene does.
 using System;
 using System.Collections;
@@ -90,8 +90,13 @@ namespace UnityEngine
 			foreach (GameObject go in SceneObjects())
 			{
 				Camera cam = go.GetComponent<Camera>();
-				if (cam != null && Live(cam) && go.activeInHierarchy) go.SendMessage("OnPostRender");
+				if (cam != null && Live(cam) && go.activeInHierarchy)
+				{
+					go.SendMessage("OnPreRender");
+					go.SendMessage("OnPostRender");
+				}
 			}
+			Each("OnGUI");
 			foreach (Object o in m_PendingDestroy.ToArray()) DestroyNow(o);
 			m_PendingDestroy.Clear();
 			Input.EndFrame();

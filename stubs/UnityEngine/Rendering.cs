@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering and physics classes (Camera, Renderer, Material, Shader, textures, GL, Gizmos, GUI,
 // Collider, Physics): plain, written from this project's callers. Nothing is drawn: a frame is blank (black), and these
-// classes hold their values. Camera projects and Physics casts rays as Unity defines them.
+// classes hold their values; GUI's button and text field answer the frame's input. Camera projects and Physics casts
+// rays as Unity defines them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -254,8 +255,20 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) { return false; }
-		public static string TextField(Rect position, string text) { return text; }
+		// GUI rects count y from the top of the screen: a button is pressed in the frame the mouse goes down inside it.
+		public static bool Button(Rect position, string text)
+		{
+			float x = Input.mousePosition.x, y = Screen.height - Input.mousePosition.y;
+			return Input.GetMouseButtonDown(0) && x >= position.x && x < position.x + position.width && y >= position.y && y < position.y + position.height;
+		}
+
+		// The text with what was typed this frame; a backspace takes the last character off.
+		public static string TextField(Rect position, string text)
+		{
+			foreach (char c in Input.inputString)
+				text = c != '\b' ? text + c : text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+			return text;
+		}
 	}
 
 	public static class GUILayout

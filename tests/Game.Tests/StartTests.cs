@@ -131,6 +131,32 @@ public class StartTests
 		}
 	}
 
+	// The developers' scene selector, placed in a scene as a scene file would: it loads Scene1, then the typed scene.
+	[Fact]
+	public void TheSceneSelectorLoadsScene1ThenTheSceneTypedWhenItsButtonIsClicked()
+	{
+		Stage.NewGame(() => new GameObject("SceneSelector", typeof(SceneSelector)));
+		Assert.Equal("Scene1", Application.loadedLevelName);
+		Program.Command("key KeypadEnter");
+		Program.Command("type Scene7");
+		Program.Command("mouse 640 360");
+		Program.Command("click");
+		Program.Frames(1f);
+		Assert.Equal("Scene1", Application.loadedLevelName);
+
+		// The button, from 70% to 90% down the screen.
+		Program.Command("mouse 640 144");
+		Program.Command("key KeypadEnter");
+		Program.Command("click");
+		Program.Frames(1f);
+		Assert.Equal("Scene1", Application.loadedLevelName);
+		Program.Command("key KeypadEnter");
+		Program.Command("click");
+		// The load goes through the loading screen, after the camera's transition.
+		Program.Frames(3f);
+		Assert.Equal("Scene7", Application.loadedLevelName);
+	}
+
 	[Fact]
 	public void PauseMenuOpensLoadSaveAndSettings()
 	{
