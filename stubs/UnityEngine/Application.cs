@@ -77,7 +77,7 @@ namespace UnityEngine
 		static bool m_MouseDown;
 
 		public static Vector3 mousePosition { get; private set; }
-		public static string inputString { get; private set; } = "";
+		internal static string inputString = "";
 
 		public static bool GetKeyDown(KeyCode key) { return m_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return m_Up.Contains(key); }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's player loop: not Unity API, the engine side that the host and the tests drive.
 // RunFrame runs one frame in Unity's order: Start for new scripts, FixedUpdate, Update, coroutines,
-// LateUpdate, OnPreRender and OnPostRender on cameras, OnGUI, destroys, then a pending level load. LoadScene asks SceneBuilder
-// (the host) to build the named scene with no script woken, then wakes them all, as a loaded scene does.
+// LateUpdate, OnPreRender and OnPostRender on cameras, OnGUI, destroys, then a pending level load.
+// LoadScene asks SceneBuilder (the host) to build the named scene with no script woken, then wakes them
+// all, as a loaded scene does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
