@@ -104,7 +104,7 @@ public class CharacterAnimationCutsceneEvent : USEventBase
         AnimationState AS2 = AnimController.GetAnimState(AnimationController.AnimSlot.ANIM_STATE_2);
         if (AS2.name != Anim.name)
         {
-            AnimController.SetAnimState(Anim.name, AnimationController.AnimSlot.ANIM_STATE_2, wrapMode);
+            AS2 = AnimController.SetAnimState(Anim.name, AnimationController.AnimSlot.ANIM_STATE_2, wrapMode);
         }
 
         if (AS2.wrapMode != wrapMode)

@@ -102,7 +102,7 @@ public class Curtain : MonoBehaviour
             if (fTime <= this.TotalTime)
             {
                 // handle for variable top bones (for horz)
-                int CurrentBone = Mathf.FloorToInt(fTime / TimePerBone);
+                int CurrentBone = Mathf.Min(Mathf.FloorToInt(fTime / TimePerBone), Bones.Length - 2);
 
                 // inverse because reverse order
                 int CurrentBoneI = (Bones.Length - 2) - CurrentBone;
@@ -127,7 +127,7 @@ public class Curtain : MonoBehaviour
 			if(fTime <= this.TotalTime)
 			{
 				// handle for variable top bones (for horz)
-				int CurrentBone = Mathf.FloorToInt(fTime / TimePerBone);
+				int CurrentBone = Mathf.Min(Mathf.FloorToInt(fTime / TimePerBone), Bones.Length - 2);
                 int CurrentBoneI = CurrentBone;
                 float BoneTime = fTime - (CurrentBone * TimePerBone);
                 Bones[CurrentBoneI].localScale = Vector3.Lerp(OpenScales[CurrentBoneI], Scales[CurrentBoneI], BoneTime / TimePerBone);

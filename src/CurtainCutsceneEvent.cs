@@ -14,6 +14,11 @@ public class CurtainCloseCutsceneEvent : USEventBase
 
     public override void FireEvent()
     {
+        if (!Application.isPlaying)
+        {
+            MyCurtain.Awake();
+        }
+
         MyCurtain.SetClosing();
     }
 

@@ -74,7 +74,7 @@ public class DialogueCutsceneEvent : USEventBase
         string NameOnly = string.Empty;
 
 
-        for (int i = 3; i < Splits.Length; i++)
+        for (int i = Mathf.Min(3, Splits.Length - 1); i < Splits.Length; i++)
         {
             NameOnly = NameOnly + "/" + Splits[i];
         }
@@ -161,7 +161,7 @@ public class DialogueCutsceneEvent : USEventBase
             PreloadLipSync();
 
 
-            if (Char.animation[LipSyncClip.name] == null)
+            if (Char.animation[LipSyncFullName] == null)
             {
                 Debug.LogWarning("Trying to play a LIPSYNC animation : " + LipSyncFullName + " but it isn't in the animation list. I will add it, this time, though you should add it manually.");
                 Char.animation.AddClip(LipSyncClip, LipSyncFullName);
@@ -215,7 +215,7 @@ public class DialogueCutsceneEvent : USEventBase
                         AudioFile = Application.streamingAssetsPath + "/" + AudioClip + ".ogg";
                     }
 
-                    VoiceLoader = new WWW("file::" + AudioFile);
+                    VoiceLoader = new WWW("file://" + AudioFile);
                 }
 
                 else
@@ -244,7 +244,7 @@ public class DialogueCutsceneEvent : USEventBase
                             AudioFile = Application.streamingAssetsPath + "/" + AudioClip + ".ogg";
                         }
 
-                        VoiceLoader = new WWW("file::" + AudioFile);
+                        VoiceLoader = new WWW("file://" + AudioFile);
                     }
 
                     else
@@ -285,7 +285,7 @@ public class DialogueCutsceneEvent : USEventBase
             AudioFile = Application.streamingAssetsPath + "/" + AudioClip + ".ogg";
         }
 
-        VoiceLoader = new WWW("file::" + AudioFile);
+        VoiceLoader = new WWW("file://" + AudioFile);
 
         if (bOggFile)
         {

@@ -45,7 +45,7 @@ public class E1_FileCabinet : MonoBehaviour
 	
 	void Close(bool b)
 	{
-		transform.position = ClosedPosition;
+		Mode = ModeType.Close;
 		fTime = 0.0f; 
 	}
 	

@@ -102,7 +102,7 @@ public class VariableSpeedCharacterAnimationCutsceneEvent : USEventBase
 
         if (currState.name != Anim.name)
         {
-            AnimController.SetAnimState(Anim.name, 2, wrapMode);
+            currState = AnimController.SetAnimState(Anim.name, 2, wrapMode);
         }
         if (currState.wrapMode != wrapMode)
         {

@@ -128,6 +128,60 @@ public class CutsceneTests
 		Assert.False(Twirl.enabled);
 	}
 
+	// A curtain of three bones that opens in half a second: fifteen of the host's frames, so a frame falls on its total time.
+	static Curtain Drape(string Name)
+	{
+		Curtain C = new GameObject(Name).AddComponent<Curtain>();
+		C.Bones = new Transform[3];
+		for (int i = 0; i < 3; i++)
+			(C.Bones[i] = new GameObject(Name + i).transform).parent = C.transform;
+		C.TotalTime = 0.5f;
+		C.SoundEffect = AudioTests.Effect("Swish", 1f);
+		return C;
+	}
+
+	// On the frame at its total time, opening threw short of the first bone, and closing shrank the last bone, which
+	// the curtain never moves.
+	[Fact]
+	public void CurtainEventsAtTheirTotalTimeOpenTheFirstBoneAndKeepTheLast()
+	{
+		USSequencer S = null;
+		Curtain Opening = null, Closing = null;
+		Stage.NewGame(() =>
+		{
+			S = Intro();
+			Event<CurtainOpenCutsceneEvent>(S, 0, 1).MyCurtain = Opening = Drape("Opening");
+			Event<CurtainCloseCutsceneEvent>(S, 0, 1).MyCurtain = Closing = Drape("Closing");
+		});
+		CharacterTests.Begin("Cutscene.txt");
+		Until(S, 0.7f);
+		Assert.Equal(0.01f, Opening.Bones[0].localScale.x, 4);
+		Assert.Equal(1f, Closing.Bones[2].localScale.x);
+	}
+
+	// A lip-sync named without a folder is an animation the character has: firing the line threw, as no clip was loaded.
+	[Fact]
+	public void ALineWhoseLipSyncIsTheCharactersOwnAnimationIsSpoken()
+	{
+		USSequencer S = null;
+		Stage.NewGame(() =>
+		{
+			S = Intro();
+			Player().animation.AddClip(new AnimationClip { name = "Hello", length = 1f }, "Hello");
+			DialogueCutsceneEvent Line = Event<DialogueCutsceneEvent>(S, 0, 1.4f);
+			Line.Char = Player();
+			Line.Dialogue = "Hello!";
+			Line.LipSyncAnim = "Hello";
+			Line.AudioClip = "Hello";
+			Line.Anim = new AnimationClip { name = "Talk", length = 1f };
+		});
+		AudioTests.Wav("Hello", 1f);
+		CharacterTests.Begin("Cutscene.txt");
+		Until(S, 0.8f);
+		Assert.Equal(new[] { "Hello!" }, Reader.Lines);
+		Assert.Equal("Hello", Player().GetAnimationController().GetFacialAnimState().name);
+	}
+
 	// SuperiorAnimationCutsceneEvent played a looping clip with its blend time and speed swapped: it faded in over a
 	// second at the blend time's speed.
 	[Fact]
