@@ -190,6 +190,7 @@ public class ConversationManager : MonoBehaviour
             }
 
             CurrentNode = null;
+            CurrentNodeBegun = false;
             bActive = false;
         }
     }
@@ -299,6 +300,7 @@ public class ConversationManager : MonoBehaviour
             }
 
             CurrentNode = null;
+            CurrentNodeBegun = false;
             bActive = false;
         }
 

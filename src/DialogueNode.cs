@@ -191,7 +191,7 @@ public class DialogueNode : ConversationNode
 			if(MyCharacter != null)
 			{
 				
-				if(LipSyncAnim != string.Empty)
+				if(!string.IsNullOrEmpty(LipSyncAnim))
 				{
 					
 					//Check for slashes, if not its a legacy anim
@@ -208,6 +208,7 @@ public class DialogueNode : ConversationNode
 						
 						LipSyncFullName = LipSyncAnim;
 						Debug.LogError("LipSyncName contains no slashes::" +LipSyncAnim);
+						AnimStreamingFinished(null);
 					}
 					
 					

@@ -42,6 +42,8 @@ public class DisableObjectNode : ConversationNode
 	
 	protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes, bool bFF)
 	{
+		if(Obj == null)
+			Obj = GameObject.Find(ObjectName);
 		PreloadingCompletes(bFF);
 		
 	}

@@ -36,6 +36,8 @@ public class EnableObjectNode : ConversationNode
     protected override void Preload(PublicConstants.FixedFlagsCallback PreloadingCompletes,bool bFF)
     {
         if (Obj == null)
+            Obj = GameObject.Find(ObjectName);
+        if (Obj == null)
             Debug.LogWarning("Could not find GameObject:" + ObjectName);
         PreloadingCompletes(bFF);
     }

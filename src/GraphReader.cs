@@ -276,7 +276,7 @@ public class GraphReader : Spaghetti.SpaghettiMachine {
 			return p;
 		}//if
 		else {
-			return ProcessedPanelMap[Current];
+			return ProcessedPanelMap.ContainsKey(Current) ? ProcessedPanelMap[Current] : null;
 		}//else
 		
 	}//ProcessNode
@@ -532,22 +532,22 @@ public class GraphReader : Spaghetti.SpaghettiMachine {
 				Spaghetti.Panel conditionN=conditionSlot.GetConnectedPanel(i);
 				switch(conditionN.GetPanelType()) {
 				case "Condition":
-					conditions[i]=ProcessConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "TaskCondition":
-					conditions[i]=ProcessTaskConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "HaveItemCondition":
-					conditions[i]=ProcessHaveItemConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "SubTaskCondition":
-					conditions[i]=ProcessSubTaskConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "AdvisorHelpEnabledCondition":
-					conditions[i]=ProcessAdvisorHelpEnabledConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "CharacterPresentCondition":
-					conditions[i]=ProcessCharacterPresentConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				}//switch
 			}//for
@@ -594,22 +594,22 @@ public class GraphReader : Spaghetti.SpaghettiMachine {
 				Spaghetti.Panel conditionN=conditionSlot.GetConnectedPanel(i);
 				switch(conditionN.GetPanelType()) {
 				case "Condition":
-					conditions[i]=ProcessConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "TaskCondition":
-					conditions[i]=ProcessTaskConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "HaveItemCondition":
-					conditions[i]=ProcessHaveItemConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "SubTaskCondition":
-					conditions[i]=ProcessSubTaskConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "AdvisorHelpEnabledCondition":
-					conditions[i]=ProcessAdvisorHelpEnabledConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				case "CharacterPresentCondition":
-					conditions[i]=ProcessCharacterPresentConditionNode(conditionN) as BaseConditionNode;
+					conditions[i]=ProcessNode(conditionN) as BaseConditionNode;
 					break;
 				}//switch
 			}//for

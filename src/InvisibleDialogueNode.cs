@@ -86,7 +86,7 @@ public class InvisibleDialogueNode : ConversationNode
     public override bool Update()
     {
 			SyncAnimationAndAudio();
-            if (VoiceSource.clip != null) return VoiceSource.isPlaying;
+            if (VoiceSource != null && VoiceSource.clip != null) return VoiceSource.isPlaying;
             return fTime > 2f;
     }
 

@@ -98,6 +98,7 @@ if (PreloadsInstantly())
     public override void Begin()
     {
         SelectedItem = -1;
+        bOpenedMenu = false;
         CheckItemValidity();
         if (IsPreloaded())
         {

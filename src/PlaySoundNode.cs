@@ -56,7 +56,7 @@ public class PlaySoundNode : ConversationNode
 		else
 		{
 			fTime += Time.deltaTime;
-			if(fTime < Source.clip.length)
+			if(Source != null && fTime < Source.clip.length)
 			{
 				return true;
 			}
@@ -77,6 +77,7 @@ public class PlaySoundNode : ConversationNode
 	public override void Begin()
 	{
 		fTime = 0;
-		AudioManager.GetInstance().PlayEffect(Source,Volume);
+		if(Source != null)
+			AudioManager.GetInstance().PlayEffect(Source,Volume);
 	}
 }

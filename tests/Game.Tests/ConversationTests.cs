@@ -52,6 +52,15 @@ public class ConversationTests
 	}
 
 	[Fact]
+	public void OneConditionPanelCanGuardTwoMenuItems()
+	{
+		Stage.NewGame(() => Talk("Safe", At, "SharedCondition.txt"));
+		Stage.Click(At, 2f);
+		ConversationMenuItem[] Items = (ConversationMenuItem[])Object.FindObjectsOfType(typeof(ConversationMenuItem));
+		Assert.Equal(new[] { "Ask" }, Items.Select(I => I.GetComponent<UILabel>().text));
+	}
+
+	[Fact]
 	public void AConversationChangesTheGameAndALaterOneBranchesOnIt()
 	{
 		Hotspot Lever = null;
@@ -75,6 +84,30 @@ public class ConversationTests
 		Program.Command("mouse 640 2");
 		Program.Frames(2f);
 		Assert.Equal(PublicConstants.ItemType.E1_Apple, InventoryPanel.GetInstance().ItemHolders[3].GetItem());
+	}
+
+	// The graph is read before the lamp is made.
+	[Fact]
+	public void DisableObjectHidesAnObjectMadeAfterTheGraphWasRead()
+	{
+		Stage.NewGame(() => { });
+		CharacterTests.Begin("DisableLamp.txt");
+		GameObject Lamp = new GameObject("Lamp");
+		Program.Frames(1f);
+		Assert.False(Lamp.activeSelf);
+	}
+
+	// The graph is read while the lamp is inactive; it is active, unlit, when the conversation plays.
+	[Fact]
+	public void EnableObjectShowsAnObjectThatWasInactiveWhenTheGraphWasRead()
+	{
+		GameObject Lamp = null;
+		Stage.NewGame(() => { Lamp = new GameObject("Lamp", typeof(Renderer)); Lamp.SetActive(false); });
+		CharacterTests.Begin("EnableLamp.txt");
+		Lamp.SetActive(true);
+		Lamp.renderer.enabled = false;
+		Program.Frames(1f);
+		Assert.True(Lamp.renderer.enabled);
 	}
 
 	[Fact]
@@ -127,6 +160,15 @@ public class ConversationTests
 		Program.Command("click");
 		Program.Frames(0.5f);
 		Assert.Equal(new[] { "A plain box.", "Nothing inside." }, Reader.Lines);
+	}
+
+	// A lip-sync name without a slash is a clip that the character already has.
+	[Fact]
+	public void ALineLipSyncsToAClipTheCharacterAlreadyHas()
+	{
+		Stage.NewGame(() => CharacterTests.PlayerObject().animation.AddClip(new AnimationClip { name = "Talk", length = 1f }, "Talk"));
+		CharacterTests.Play("LegacyLipSync.txt");
+		Assert.Equal(new[] { "Hello." }, Reader.Lines);
 	}
 
 	[Fact]

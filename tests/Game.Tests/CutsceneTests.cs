@@ -73,6 +73,36 @@ public class CutsceneTests
 		Assert.Equal(new[] { "Curtain up!", "What a show." }, Reader.Lines);
 	}
 
+	// The sequence plays on its own, after a conversation has ended.
+	[Fact]
+	public void ACutsceneLineAfterAConversationHasEndedPlaysWithoutFault()
+	{
+		USSequencer S = null;
+		Stage.NewGame(() =>
+		{
+			S = Intro();
+			DialogueCutsceneEvent Line = Event<DialogueCutsceneEvent>(S, 0, 1);
+			Line.Char = Player();
+			Line.Dialogue = "Curtain up!";
+			Line.LipSyncAnim = "Lipsync/Scene5/Player/CurtainUp";
+			Line.AudioClip = "CurtainUp";
+			Line.Anim = new AnimationClip { name = "Talk", length = 1f };
+			Event<EndDialogueCutsceneEvent>(S, 1f, 0);
+		});
+		CharacterTests.Play("ExamineBox.txt");
+		System.IO.StringWriter Log = new System.IO.StringWriter();
+		System.IO.TextWriter Console = System.Console.Out;
+		System.Console.SetOut(Log);
+		try
+		{
+			CutsceneManager.GetInstance().PlayCutscene("Intro");
+			Until(S, 1.5f);
+		}
+		finally { System.Console.SetOut(Console); }
+		Assert.Equal(new[] { "A plain box.", "Nothing inside.", "Curtain up!" }, Reader.Lines);
+		Assert.DoesNotContain("Exception", Log.ToString());
+	}
+
 	[Fact]
 	public void CutsceneEventsAnimateTheCharacterSwitchAndTwirlTheCameraPlayTheEffectAndOpenTheCurtain()
 	{
