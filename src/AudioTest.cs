@@ -29,7 +29,7 @@ public class AudioTest : MonoBehaviour
         if (!bStreaming &&!bPlaying && Input.GetKeyDown(KeyCode.P))
         {
             string rel = Application.streamingAssetsPath + "/" + Filename;
-            Stream = new WWW("file::" + rel);
+            Stream = new WWW("file://" + rel);
             GetClip();
         }
 

@@ -67,7 +67,7 @@ public class CRSpline
 	
 	public Vector3 GetStartPosition()
 	{
-		return pts[0];
+		return pts[1];
 	}
 	
 	public Vector3 GetEndPosition()

@@ -75,7 +75,7 @@ public class CameraTransition : MonoBehaviour {
 	#region Testing Input
 	
 	private void Do_Test_Input() {
-		if( Input.GetKeyDown( KeyCode.A ) ) {
+		if( Application.isEditor && Input.GetKeyDown( KeyCode.A ) ) {
 			Begin();
 		}
 	}

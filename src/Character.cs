@@ -267,14 +267,26 @@ public class Character : MonoBehaviour
 
 	void OnPause ( bool b )
 	{
-		AnimationController.Pause();
-		CurrentState.Pause();
+		if ( AnimationController != null )
+		{
+			AnimationController.Pause();
+		}
+		if ( CurrentState != null )
+		{
+			CurrentState.Pause();
+		}
 	}
 	
 	void OnResume ( bool b )
 	{
-		AnimationController.Resume();
-		CurrentState.Resume();
+		if ( AnimationController != null )
+		{
+			AnimationController.Resume();
+		}
+		if ( CurrentState != null )
+		{
+			CurrentState.Resume();
+		}
 	}
 
     void RegisterWithCM(bool b)
@@ -364,6 +376,10 @@ public class Character : MonoBehaviour
 		if ( Agent.enabled == true )
 		{
 			SetCurrentState ( new TurningState ( this, Quat, DoneCallback, bIdleWhenDone ));	
+		}
+		else
+		{
+			DoneCallback.Invoke();
 		}
 	}
 

@@ -156,6 +156,7 @@ public class CharacterAnimationController
 		if (this.CurrentAnimationState2 == null)
 		{
 			Debug.LogError("Anim:" + Anim + " does not exist");
+			return;
 		}
 		FootstepsManager footstepManager = this.Char.GetFootstepManager();
 		if (footstepManager)
@@ -325,7 +326,7 @@ public class CharacterAnimationController
 
 	public bool IsPlaying()
 	{
-		return this.Char.animation.IsPlaying(this.CurrentAnimationState2.name) && this.Char.animation.IsPlaying(this.CurrentAnimationState1.name);
+		return this.Char.animation.IsPlaying(this.CurrentAnimationState2.name) && (this.CurrentAnimationState1 == null || this.Char.animation.IsPlaying(this.CurrentAnimationState1.name));
 	}
 
 	public float GetLength()

@@ -94,7 +94,10 @@ public class CharacterManager : MonoBehaviour
 		{
 			Debug.Log("**WARNING** No CharacterManager in scene");
 			CharacterManager.Instance = (UnityEngine.Object.FindObjectOfType(typeof(CharacterManager)) as CharacterManager);
-			CharacterManager.Instance.Awake();
+			if (CharacterManager.Instance != null)
+			{
+				CharacterManager.Instance.Awake();
+			}
 		}
 		return CharacterManager.Instance;
 	}

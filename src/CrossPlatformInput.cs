@@ -229,13 +229,12 @@ public class CrossPlatformInput : MonoBehaviour
 
     private void ResetMousePositions()
     {
-        // Stores raw screen pixels here, while UpdateMouseButtons later stores virtual 1920x1080
-        // coordinates in the same fields.
-        MousePos = GetInputPosition(0);
+        // Stores virtual 1920x1080 coordinates, as UpdateMouseButtons does.
+        MousePos = GetVirtualInputPosition(0);
         PreviousMousePos = MousePos;
         PreviousPreviousMousePos = MousePos;
 
-        Top_MousePos = GetInputPosition(0);
+        Top_MousePos = GetVirtualInputPosition(0);
         Top_PreviousMousePos = MousePos;
         Top_PreviousPreviousMousePos = MousePos;
     }

@@ -98,6 +98,7 @@ public class GameCamera : MonoBehaviour
     void OnResolutionChanged(Vector2 Res)
     {
         SetAR((int) Res.x, (int) Res.y);
+        ScreenshotTex = new Texture2D((int) Res.x, (int) Res.y, TextureFormat.RGB24, true);
     }
 
     public CameraTransition GetTransition()

@@ -318,6 +318,7 @@ public class Hotspot : MonoBehaviour
 		}
 		enabled = false;
         collider.enabled = false;
+        bMouseOver = false;
 	}
 	
 	public float GetRelevancy()

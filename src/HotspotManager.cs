@@ -76,7 +76,7 @@ public class HotspotManager : MonoBehaviour
         foreach(Hotspot H in Hotspots)
 		{
             H.Wake();
-            HotspotMap.Add(H.gameObject.name, H);
+            HotspotMap[H.gameObject.name] = H;
         }
 	}
 	

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 // Streaming Audio and Animation in Unity is not fun.
-// I've managed to get a hack to work - Using WWW to load the file from "Path::wherever"
+// I've managed to get a hack to work - Using WWW to load the file from "file://wherever"
 public class StreamManager : MonoBehaviour 
 {
     protected static StreamManager Instance;
@@ -34,7 +34,7 @@ public class StreamManager : MonoBehaviour
             SA.bUsingOgg = true;
             FN = Application.streamingAssetsPath + "/" + Path + ".ogg";
         }
-        SA.Loader = new WWW("File::" + FN);
+        SA.Loader = new WWW("file://" + FN);
         StreamList.Add(SA);
     }
 
@@ -44,7 +44,7 @@ public class StreamManager : MonoBehaviour
         StreamingAnimation SA = new StreamingAnimation();
         SA.Finished = CB;
         string FN = Application.streamingAssetsPath + "/" + Path + ".unity3d";
-        SA.Loader = new WWW("File::" + FN);
+        SA.Loader = new WWW("file://" + FN);
 
         StreamList.Add(SA);
     }

@@ -22,7 +22,7 @@ public class TalkingHeads : MonoBehaviour
 				Head.backgroundColor = new Color(0,0,0,0);
 				Head.isOrthoGraphic = true;
 				Head.aspect = 1;
-				Head.cullingMask = ~LayerMask.NameToLayer("Characters");
+				Head.cullingMask = 1 << LayerMask.NameToLayer("Characters");
 				Head.targetTexture = TalkingHeadsManager.GetInstance().GetHeadTex();
 			}
 		}

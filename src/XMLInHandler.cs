@@ -25,6 +25,7 @@ public class XMLInHandler : XMLHandler
             XMLInHandler H = new XMLInHandler(Reader, XmlData, RootNode);
             return H;
         }
+        Reader.Close();
         return null;
     }
 

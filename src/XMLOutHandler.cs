@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class XMLOutHandler : XMLHandler
 {
+    protected string FN;
+
     public XMLOutHandler()
     {
     }
@@ -10,8 +12,7 @@ public class XMLOutHandler : XMLHandler
     public virtual void Init(int iSave, string RootName)
     {
         Debug.Log("XMLOutHandler Created");
-        string FN = Application.persistentDataPath + "/Save" + iSave + ".xml";
-        Writer = XmlWriter.Create(FN);
+        FN = Application.persistentDataPath + "/Save" + iSave + ".xml";
         Document = new XmlDocument();
         RootNode = Document.CreateElement(RootName);
         Document.AppendChild(RootNode);
@@ -19,6 +20,7 @@ public class XMLOutHandler : XMLHandler
 
     public virtual void Save()
     {
+        Writer = XmlWriter.Create(FN);
         Document.Save(Writer);
         Writer.Close();
     }

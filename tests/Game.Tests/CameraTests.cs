@@ -46,6 +46,16 @@ public class CameraTests
 	}
 
 	[Fact]
+	public void TheAKeyInPlayDoesNotTwirlTheCamera()
+	{
+		StartTests.NewGame();
+		TwirlEffect Twirl = CameraManager.GetInstance().GetCurrentCamera().GetComponent<TwirlEffect>();
+		Program.Command("key A");
+		Program.Frames(0.5f);
+		Assert.False(Twirl.enabled);
+	}
+
+	[Fact]
 	public void ThePauseMenuVignettesAndCamerasKeep16By9AtTheProfilesResolution()
 	{
 		StartTests.NewGame();
@@ -85,5 +95,7 @@ public class CameraTests
 		Assert.Same(Portrait.mainTexture, Heads[1].targetTexture);
 		Assert.True(Heads[1].enabled);
 		Assert.False(Heads[0].enabled);
+		// It draws the speaker alone, on the layer that the line puts him on.
+		Assert.Equal(1 << CharacterTests.PlayerObject().layer, Heads[1].cullingMask);
 	}
 }

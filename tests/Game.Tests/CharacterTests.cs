@@ -148,6 +148,24 @@ public class CharacterTests
 		Assert.Equal(CharacterState.State.Idle, Player.GetCurrentState());
 	}
 
+	// A character that comes into the scene after its setup has no state and no animation yet.
+	[Fact]
+	public void ACharacterWhoComesInAfterTheScenesSetupIsPausedAndResumedWithTheRest()
+	{
+		System.IO.StringWriter Log = new System.IO.StringWriter();
+		System.IO.TextWriter Console = System.Console.Out;
+		System.Console.SetOut(Log);
+		try
+		{
+			Stage.NewGame(() => { });
+			new GameObject("Visitor", typeof(Animation), typeof(NavMeshAgent), typeof(Character));
+			Program.Command("key Escape");
+			Program.Command("key Escape");
+		}
+		finally { System.Console.SetOut(Console); }
+		Assert.DoesNotContain("NullReferenceException", Log.ToString());
+	}
+
 	// Notes each default idle a character takes, with where it stands then.
 	class IdleWatch : MonoBehaviour
 	{
