@@ -19,6 +19,7 @@ public class ControlBar : MonoBehaviour
 
     public void Show()
     {
-        Hide();
+        NGUITools.SetActive(Label.gameObject, true);
+        NGUITools.SetActive(Sprite.gameObject, true);
     }
 }

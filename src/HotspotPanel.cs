@@ -253,6 +253,7 @@ public class HotspotPanel : MonoBehaviour
 		if( CurrentHotspot != H )
 		{
 			EnteredList.Remove( H );
+			return;
 		}
 		else
 		{

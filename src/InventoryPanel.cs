@@ -417,7 +417,7 @@ public class InventoryPanel : MonoBehaviour {
 			TweeningObjectList.Add (O, TO);
 		}
 		
-		iTween.ScaleBy (O, BounceItemHashtable);
+		iTween.ScaleBy (O, H);
 	}
 
 	protected void StopTweeningObjectScale (GameObject O)
@@ -1113,7 +1113,7 @@ public class InventoryPanel : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		if (UnityEngine.Input.GetKeyUp(KeyCode.G)) {
+		if (UnityEngine.Input.GetKeyUp(KeyCode.G) && InvList != null) {
 			for (int i = 0; i < InvList.Count; i++) {
 				Debug.LogError("Item in Inventory:" + i + ":" + InvList[i].Item);
 			}

@@ -263,11 +263,17 @@ public class InventoryScreenPanel : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Used when the root menu opens; only the true branch broadcasts ResumeGame. Neither branch
-	/// resumes the slots or re-enables the back button.
+	/// Used when the root menu opens; only the true branch broadcasts ResumeGame. Like the public
+	/// Close, it first resumes the slots and re-enables the back button.
 	/// </summary>
 	private void Close(bool bBroadcast)
 	{
+		BackButton.Enable();
+		foreach(InventorySlot S in Slots)
+		{
+			S.Resume();
+		}
+		
 		if(bBroadcast)
 		{
 			bRadialMenuOpen = false;

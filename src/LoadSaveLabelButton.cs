@@ -17,12 +17,16 @@ public class LoadSaveLabelButton : MonoBehaviour
 	
 	protected Hashtable HoverHashtable;
 	
+	protected Vector3 OriginalScale;
+	
 	void Awake()
 	{
 		this.ImageButton = this.GetComponent<UIImageButton>();
 		this.Sprite = this.GetComponentInChildren<UISprite>();
 		
 		CreateHoverHashtables();
+		
+		OriginalScale = this.Sprite.transform.localScale;
 	}
 	
 	private void CreateHoverHashtables()
@@ -80,6 +84,7 @@ public class LoadSaveLabelButton : MonoBehaviour
 			else
 			{
 				iTween.Stop(this.Sprite.gameObject);
+				Sprite.transform.localScale = OriginalScale;
 			}
 		}
 	}

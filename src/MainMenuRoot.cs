@@ -526,19 +526,22 @@ public class MainMenuRoot : MonoBehaviour
 	void ActivateInGameMenu(int i)
 	{
 		LastInput = MainMenuSettings.LastInputType.Controller;
-		InGameButtonList[i].ControllerClick();
+		if(i >= 0)
+			InGameButtonList[i].ControllerClick();
 	}
 
 	void ActivatePreGameMenu(int i)
 	{
 		LastInput = MainMenuSettings.LastInputType.Controller;
-		PreGameButtonList[i].ControllerClick();
+		if(i >= 0)
+			PreGameButtonList[i].ControllerClick();
 	}
 
 	void ActivateQuitMenu(int i)
 	{
 		LastInput = MainMenuSettings.LastInputType.Controller;
-		QuitButtonList[i].ControllerClick();
+		if(i >= 0)
+			QuitButtonList[i].ControllerClick();
 	}
 
 	public void OpenFromButton()

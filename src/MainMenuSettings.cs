@@ -667,18 +667,24 @@ public class MainMenuSettings : MonoBehaviour {
 		switch(iTab)
 		{
 			case 0: // Game
+				if(GameMenuIndex < 0)
+					break;
 				if(LastInput == LastInputType.Controller)
 					GameMenu[GameMenuIndex].ControllerClick();
 				else
 					GameMenu[GameMenuIndex].Click();
 				break;
 			case 1: // Graphics
+				if(GraphicsMenuIndex < 0)
+					break;
 				if(LastInput == LastInputType.Controller)
 					GraphicsMenu[GraphicsMenuIndex].ControllerClick();
 				else
 					GraphicsMenu[GraphicsMenuIndex].Click();
 				break;
 			case 2: // Sound
+				if(SoundMenuIndex < 0)
+					break;
 				if(LastInput == LastInputType.Controller)
 					SoundMenu[SoundMenuIndex].ControllerClick();
 				else
@@ -748,13 +754,16 @@ public class MainMenuSettings : MonoBehaviour {
 		switch(iTab)
 		{
 			case 0: // Game
-				GameMenu[GameMenuIndex].Left();
+				if(GameMenuIndex >= 0)
+					GameMenu[GameMenuIndex].Left();
 				break;							
 			case 1: // Graphics							
-				GraphicsMenu[GraphicsMenuIndex].Left();
+				if(GraphicsMenuIndex >= 0)
+					GraphicsMenu[GraphicsMenuIndex].Left();
 				break;
 			case 2: // Sound
-				SoundMenu[SoundMenuIndex].Left();
+				if(SoundMenuIndex >= 0)
+					SoundMenu[SoundMenuIndex].Left();
 				break;
 		}
 	}
@@ -764,13 +773,16 @@ public class MainMenuSettings : MonoBehaviour {
 		switch(iTab)
 		{
 			case 0: // Game
-				GameMenu[GameMenuIndex].Right();
+				if(GameMenuIndex >= 0)
+					GameMenu[GameMenuIndex].Right();
 				break;							
 			case 1: // Graphics							
-				GraphicsMenu[GraphicsMenuIndex].Right();
+				if(GraphicsMenuIndex >= 0)
+					GraphicsMenu[GraphicsMenuIndex].Right();
 				break;
 			case 2: // Sound
-				SoundMenu[SoundMenuIndex].Right();
+				if(SoundMenuIndex >= 0)
+					SoundMenu[SoundMenuIndex].Right();
 				break;
 		}
 	}

@@ -39,6 +39,10 @@ public class RadialMenuButton : MonoBehaviour
 		BounceHashtable.Add("time", 0.25f);
 		BounceHashtable.Add("easetype", iTween.EaseType.easeInOutBounce);
 		BounceHashtable.Add("looptype", iTween.LoopType.pingPong);
+		
+		BG1Scale = BG1.transform.localScale;
+		BG2Scale = BG2.transform.localScale;
+		Scale = Sprite.transform.localScale;
 	}
 	
 	protected void DoHover(bool bOver)

@@ -32,6 +32,28 @@ public class HotspotTests
 		Assert.Null(HotspotManager.GetInstance().GetHighlightedHotspot());
 	}
 
+	// The pad picks a hotspot; the pointer passing over another one and off it leaves the picked one's name up.
+	[Fact]
+	public void PassingOverAnotherHotspotKeepsThePickedOnesName()
+	{
+		Stage.NewGame(() =>
+		{
+			Stage.Hotspot("Box", At, (typeof(SimpleConversation), HotspotAction.ActionType.Examine, "ExamineBox.txt"));
+			Stage.Hotspot("Crate", new Vector3(-2, 0, 2), (typeof(SimpleConversation), HotspotAction.ActionType.Examine, "ExamineBox.txt"));
+		});
+		ProfileManager.GetInstance().SetControls(ProfileManager.ControlType.Controller);
+		Program.Command("button Button3");
+		UILabel Name = HotspotPanel.GetInstance().HotspotDisplayNameLabel;
+		string Shown = Name.text;
+		Assert.True(Name.gameObject.activeInHierarchy);
+		Stage.Point(HotspotManager.GetInstance().GetHighlightedHotspot().DisplayName == "Box" ? new Vector3(-2, 0.5f, 2) : At + new Vector3(0, 0.5f, 0));
+		Program.Frames(0.5f);
+		Stage.Point(new Vector3(0, 0, -3));
+		Program.Frames(0.5f);
+		Assert.True(Name.gameObject.activeInHierarchy);
+		Assert.Equal(Shown, Name.text);
+	}
+
 	[Fact]
 	public void ExamineWalksThereTurnsAndPlaysTheLinesInOrder()
 	{
@@ -67,5 +89,24 @@ public class HotspotTests
 		SaveGameLogEntry Entry = Assert.Single(SaveGameManager.GetInstance().GetCurrentData().GetLog());
 		Assert.Equal(SaveGameLogEntry.LogEntryType.Use, Entry.Type);
 		Assert.Equal("Crate", Entry.Data1);
+	}
+
+	// The second time the wheel opens its verbs wake up after it has opened: a verb pointed at before then, and left
+	// after, keeps its size.
+	[Fact]
+	public void AVerbPointedAtWhileTheWheelOpensKeepsItsSize()
+	{
+		Stage.NewGame(() => Stage.Hotspot("Crate", At, (typeof(SimpleConversation), HotspotAction.ActionType.Examine, "ExamineBox.txt"),
+			(typeof(SimpleConversation), HotspotAction.ActionType.Use, "UseCrate.txt")));
+		RadialMenuButton Use = RadialMenuPanel.GetInstance().UseButton;
+		Stage.Click(At, 1f);
+		Program.Command("send Examine OnPress true");
+		Program.Frames(3f);
+		Stage.Click(At, 0.35f);
+		Program.Command("send Use OnHover true");
+		Program.Frames(1f);
+		Program.Command("send Use OnHover false");
+		Assert.Equal(Vector3.one, Use.Sprite.transform.localScale);
+		Assert.Equal(Vector3.one, Use.BG1.transform.localScale);
 	}
 }

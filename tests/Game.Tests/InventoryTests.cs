@@ -138,4 +138,29 @@ public class InventoryTests
 		Assert.False(Screen.IsOpen());
 		Assert.Equal(new[] { Item.E1_Camera, Item.E1_HookedBolt }, Held());
 	}
+
+	// Escape over the wheel on the screen opens the pause menu, which closes the screen; opened again, its items answer.
+	[Fact]
+	public void TheScreenClosedByThePauseMenuUnderTheWheelAnswersWhenOpenedAgain()
+	{
+		Stage.NewGame(() =>
+		{
+			Act(Item.E1_Camera, typeof(SimpleConversation), HotspotAction.ActionType.Examine, "ExamineCamera.txt");
+			Act(Item.E1_Camera, typeof(SimpleConversation), HotspotAction.ActionType.Use, "ExamineCamera.txt");
+		});
+		Data.AddItemToInventory(Item.E1_Camera);
+		Program.Command("key F5");
+		Program.Command("send Slots0 OnClick");
+		Program.Frames(1f);
+		Program.Command("key Escape");
+		Assert.False(InventoryScreenPanel.GetInstance().IsOpen());
+		Program.Command("key Escape");
+		Program.Command("key F5");
+		Assert.True(InventoryScreenPanel.GetInstance().IsOpen());
+		Program.Command("send Slots0 OnClick");
+		Program.Frames(1f);
+		Program.Command("send Examine OnPress true");
+		Program.Frames(3f);
+		Assert.Equal(new[] { "Still has film in it." }, Reader.Lines);
+	}
 }

@@ -184,4 +184,22 @@ public class SaveLoadTests
 		Assert.True(LoadSavePanel.GetInstance().IsOpen());
 		Assert.False(LoadingScreen.GetInstance().IsActive());
 	}
+
+	// A label button of the panel, as a scene file holds one: hovers that end mid-bounce leave its sprite as it was.
+	[Fact]
+	public void ALabelButtonHoveredOnAndOffKeepsItsSize()
+	{
+		Boot(Directory.CreateTempSubdirectory("saves").FullName);
+		GameObject Button = new GameObject("LabelButton", typeof(UIImageButton));
+		Transform Sprite = new GameObject("Sprite", typeof(UISprite)).transform;
+		Sprite.parent = Button.transform;
+		Button.AddComponent<LoadSaveLabelButton>();
+		for (int i = 0; i < 3; i++)
+		{
+			Program.Command("send LabelButton OnHover true");
+			Program.Command("frames 3");
+			Program.Command("send LabelButton OnHover false");
+		}
+		Assert.Equal(Vector3.one, Sprite.localScale);
+	}
 }

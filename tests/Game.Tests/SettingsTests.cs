@@ -74,6 +74,23 @@ public class SettingsTests
 		Assert.True(Active("NewGameButton"));
 	}
 
+	// Opened by the mouse, the settings have nothing highlighted for the pad's button and arrows to work on.
+	[Fact]
+	public void ThePadDoesNothingInSettingsOpenedByTheMouseTillItMovesDown()
+	{
+		StartTests.Boot(true);
+		string Log = "";
+		Application.RegisterLogCallback((Text, Trace, Type) => Log += Text + "\n");
+		Send("SettingsButton");
+		foreach (string Command in new[] { "button Button0", "axis Axis6 -1", "axis Axis6 1" })
+		{
+			Program.Command(Command);
+			Program.Command("frames 1");
+		}
+		Assert.Equal("Game", Text("SettingsTypeLabel"));
+		Assert.DoesNotContain("Exception", Log);
+	}
+
 	[Fact]
 	public void GameTabSetsSubtitlesAndHelp()
 	{

@@ -175,6 +175,29 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheTitleMenuShowsItsControlsBar()
+	{
+		Boot();
+		Assert.True(GameObject.Find("ControlsBar").transform.GetChild(0).gameObject.activeSelf);
+	}
+
+	// Opened by Escape and the mouse, the pause menu and its quit question have nothing highlighted for the pad to press.
+	[Fact]
+	public void ThePadButtonPressesNothingInMenusOpenedByTheMouse()
+	{
+		NewGame();
+		string Log = "";
+		Application.RegisterLogCallback((Text, Trace, Type) => Log += Text + "\n");
+		Program.Command("key Escape");
+		Program.Command("button Button0");
+		Assert.True(Active("ResumeGameButton"));
+		Program.Command("send QuitButton OnClick");
+		Program.Command("button Button0");
+		Assert.True(Active("QuitYesButton"));
+		Assert.DoesNotContain("Exception", Log);
+	}
+
+	[Fact]
 	public void PadMovesTheHighlightAndPresses()
 	{
 		Boot(true);
