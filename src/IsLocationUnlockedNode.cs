@@ -40,12 +40,16 @@ if (PreloadsInstantly())
 
     public override void GetUnloadChildren(List<ConversationNode> DoNotUnloadThese,List<ConversationNode> UnloadList)
     {
-            if (DoNotUnloadThese.Contains(TrueNode)) return;
-            if (DoNotUnloadThese.Contains(FalseNode)) return;
-            UnloadList.Add(TrueNode);
-            if (TrueNode.PreloadsInstantly()) TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
-            UnloadList.Add(FalseNode);
-            if (FalseNode.PreloadsInstantly()) FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+            if (TrueNode != null && !DoNotUnloadThese.Contains(TrueNode))
+            {
+                UnloadList.Add(TrueNode);
+                if (TrueNode.PreloadsInstantly()) TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+            }
+            if (FalseNode != null && !DoNotUnloadThese.Contains(FalseNode))
+            {
+                UnloadList.Add(FalseNode);
+                if (FalseNode.PreloadsInstantly()) FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+            }
     }
 
     public override void Unload()

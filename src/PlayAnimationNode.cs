@@ -60,7 +60,7 @@ public class PlayAnimationNode : ConversationNode
     {
         OnPreloadComplete = null;
 		AnimationState AS = MyCharacter.animation[NameOnly];
-		if(AS != null)
+		if(AS != null && AnimClip != null)
 		{
          	MyCharacter.animation.RemoveClip(AS.clip);
 		}
@@ -80,8 +80,8 @@ public class PlayAnimationNode : ConversationNode
     public void AnimStreamingFinished(AnimationClip C)
     {
         AnimClip = C;
-        while (MyCharacter.animation[NameOnly] != null) NameOnly += "_1";
-        MyCharacter.animation.AddClip(AnimClip, NameOnly);
+        while (AnimClip != null && MyCharacter.animation[NameOnly] != null) NameOnly += "_1";
+        if (AnimClip != null) MyCharacter.animation.AddClip(AnimClip, NameOnly);
         if(MyCharacter.animation[NameOnly] == null) Debug.LogError("Clip is NULL!");
         SetPreloaded();
         if(OnPreloadComplete != null)OnPreloadComplete(bFlagsFixed);
@@ -99,6 +99,7 @@ public class PlayAnimationNode : ConversationNode
         MyCharacter = CharacterManager.GetInstance().GetCharacter(Char);
         if (Anim != "")
         {
+            NameOnly = Anim;
             if (Anim.Contains("/"))
             {
                 NameOnly = GetNameOfAnimation(Anim);

@@ -53,7 +53,7 @@ public class PutItemNode : ConversationNode
 	{
 		Taken = false;
 		AnimationState animState = MyCharacter.animation[NameOnly];
-		if(animState != null)
+		if(animState != null && AnimClip != null)
 		{
 			MyCharacter.animation.RemoveClip(animState.clip);
 		}
@@ -71,11 +71,14 @@ public class PutItemNode : ConversationNode
 	public void AnimStreamingFinished(AnimationClip C)
 	{
 		AnimClip = C;
-		while(MyCharacter.animation[NameOnly] != null)
+		while(AnimClip != null && MyCharacter.animation[NameOnly] != null)
 		{
 			NameOnly = NameOnly + "_1";
 		}
-		MyCharacter.animation.AddClip(AnimClip,NameOnly);
+		if(AnimClip != null)
+		{
+			MyCharacter.animation.AddClip(AnimClip,NameOnly);
+		}
 		SetPreloaded();
 		
 		if(OnPreloadComplete != null)
@@ -92,6 +95,7 @@ public class PutItemNode : ConversationNode
 		MyCharacter = CharacterManager.GetInstance().GetCharacter(Char);
 		if(Anim != string.Empty)
 		{
+			NameOnly = Anim;
 			if(Anim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(Anim);

@@ -61,13 +61,13 @@ public class ReceiveItemNode : ConversationNode
 	public override void Unload()
 	{
 		AnimationState animState = MyCharacter.animation[NameOnly];
-		if(animState != null)
+		if(animState != null && AnimClip != null)
 		{
 			MyCharacter.animation.RemoveClip(animState.clip);
 		}
 		
 		AnimationState animState_1 = ReceivingCharacter.animation[ReceivingNameOnly];
-		if(animState_1 != null)
+		if(animState_1 != null && ReceivingAnimClip != null)
 		{
 			ReceivingCharacter.animation.RemoveClip(animState_1.clip);
 		}
@@ -90,11 +90,14 @@ public class ReceiveItemNode : ConversationNode
 	public void AnimStreamingFinished(AnimationClip C)
 	{
 		AnimClip = C;
-		while(MyCharacter.animation[NameOnly] != null)
+		while(AnimClip != null && MyCharacter.animation[NameOnly] != null)
 		{
 			NameOnly = NameOnly + "_1";
 		}
-		MyCharacter.animation.AddClip(AnimClip,NameOnly);
+		if(AnimClip != null)
+		{
+			MyCharacter.animation.AddClip(AnimClip,NameOnly);
+		}
 		bAnimStreamed = true;
 		if(bReceivingAnimStreamed)
 		{
@@ -109,11 +112,14 @@ public class ReceiveItemNode : ConversationNode
 	public void ReceivingAnimStreamingFinished(AnimationClip C)
 	{
 		ReceivingAnimClip = C;
-		while(ReceivingCharacter.animation[ReceivingNameOnly] != null)
+		while(ReceivingAnimClip != null && ReceivingCharacter.animation[ReceivingNameOnly] != null)
 		{
 			ReceivingNameOnly = ReceivingNameOnly + "_1";
 		}
-		ReceivingCharacter.animation.AddClip(ReceivingAnimClip,ReceivingNameOnly);
+		if(ReceivingAnimClip != null)
+		{
+			ReceivingCharacter.animation.AddClip(ReceivingAnimClip,ReceivingNameOnly);
+		}
 		bReceivingAnimStreamed = true;
 		if(bAnimStreamed)
 		{
@@ -137,6 +143,7 @@ public class ReceiveItemNode : ConversationNode
 		ReceivingCharacter = CharacterManager.GetInstance().GetCharacter(ReceivingChar);
 		if(Anim != string.Empty)
 		{
+			NameOnly = Anim;
 			if(Anim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(Anim);
@@ -154,6 +161,7 @@ public class ReceiveItemNode : ConversationNode
 		
 		if(ReceivingAnim != string.Empty)
 		{
+			ReceivingNameOnly = ReceivingAnim;
 			if(ReceivingAnim.Contains("/"))
 			{
 				ReceivingNameOnly = GetNameOfAnimation(ReceivingAnim);
@@ -187,6 +195,7 @@ public class ReceiveItemNode : ConversationNode
 	public override void Begin()
 	{
 		fTime = 0;
+		Taken = false;
 		bStarted = true;
 		AnimController = MyCharacter.PlayAnimation(NameOnly,0.25f,1.0f,WrapMode.ClampForever);
 		AnimController.SetSpeed(0);

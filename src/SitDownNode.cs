@@ -57,7 +57,7 @@ public class SitDownNode : ConversationNode
 	public override void Unload()
 	{
 		AnimationState A = MyCharacter.animation[NameOnly];
-		if (A != null)
+		if (A != null && SitDownClip != null)
 		{
 			MyCharacter.animation.RemoveClip(A.clip);
 		}
@@ -76,10 +76,11 @@ public class SitDownNode : ConversationNode
 	{
 		SitDownClip = C;
 
-		while (MyCharacter.animation[NameOnly] != null)
+		while (SitDownClip != null && MyCharacter.animation[NameOnly] != null)
 			NameOnly += "_1";
 
-		MyCharacter.animation.AddClip(SitDownClip, NameOnly);
+		if (SitDownClip != null)
+			MyCharacter.animation.AddClip(SitDownClip, NameOnly);
 
 		SetPreloaded();
 		if (OnPreloadComplete != null)
@@ -96,6 +97,7 @@ public class SitDownNode : ConversationNode
 
 		if (SitDownAnim != String.Empty)
 		{
+			NameOnly = SitDownAnim;
 			if (SitDownAnim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(SitDownAnim);
@@ -138,6 +140,7 @@ public class SitDownNode : ConversationNode
 
 		bStarted = true;
 		bMaxTimeSet = false;
+		bPlayedSource = false;
 		PlayingWalk = true;
 		AnimController = MyCharacter.PlayAnimation(MyCharacter.GetWalkAnimationName(), 0.25f, 1.0f, WrapMode.ClampForever);
 		AnimController.SetSpeed(0.0f);

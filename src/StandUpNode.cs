@@ -57,7 +57,7 @@ public class StandUpNode : ConversationNode
 	public override void Unload()
 	{
 		AnimationState A = MyCharacter.animation[NameOnly];
-		if (A != null)
+		if (A != null && StandUpClip != null)
 		{
 			MyCharacter.animation.RemoveClip(A.clip);
 		}
@@ -76,10 +76,11 @@ public class StandUpNode : ConversationNode
 	{
 		StandUpClip = C;
 
-		while (MyCharacter.animation[NameOnly] != null)
+		while (StandUpClip != null && MyCharacter.animation[NameOnly] != null)
 			NameOnly += "_1";
 
-		MyCharacter.animation.AddClip(StandUpClip, NameOnly);
+		if (StandUpClip != null)
+			MyCharacter.animation.AddClip(StandUpClip, NameOnly);
 
 		SetPreloaded();
 		if (OnPreloadComplete != null)
@@ -96,6 +97,7 @@ public class StandUpNode : ConversationNode
 
 		if (StandUpAnim != String.Empty)
 		{
+			NameOnly = StandUpAnim;
 			if (StandUpAnim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(StandUpAnim);
@@ -137,6 +139,7 @@ public class StandUpNode : ConversationNode
 
 		bStarted = true;
 		bMaxTimeSet = false;
+		bPlayedSource = false;
 		PlayingWalk = false;
 		AnimController = MyCharacter.PlayAnimation(NameOnly, 0.25f, 1.0f, WrapMode.ClampForever);
 		AnimController.SetSpeed(0.0f);

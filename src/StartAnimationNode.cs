@@ -39,7 +39,7 @@ public class StartAnimationNode : ConversationNode
 		if (MyCharacter != null)
 		{
 			AnimationState A = MyCharacter.animation[NameOnly];
-			if (A != null)
+			if (A != null && AnimClip != null)
 			{
 				MyCharacter.animation.RemoveClip(A.clip);
 			}
@@ -62,12 +62,13 @@ public class StartAnimationNode : ConversationNode
 	{
 		AnimClip = C;
 
-		while (MyCharacter.animation[NameOnly] != null)
+		while (AnimClip != null && MyCharacter.animation[NameOnly] != null)
 		{
 			NameOnly += "_1";
 		}
 
-		MyCharacter.animation.AddClip(AnimClip, NameOnly);
+		if (AnimClip != null)
+			MyCharacter.animation.AddClip(AnimClip, NameOnly);
 		
 		SetPreloaded();
 
@@ -83,6 +84,7 @@ public class StartAnimationNode : ConversationNode
 
 		if (Anim != String.Empty)
 		{
+			NameOnly = Anim;
 			if (Anim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(Anim);

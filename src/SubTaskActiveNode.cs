@@ -50,20 +50,21 @@ public class SubTaskActiveNode : ConversationNode
 
 	public override void GetUnloadChildren(List<ConversationNode> DoNotUnloadThese, List<ConversationNode> UnloadList)
 	{
-		if (DoNotUnloadThese.Contains(TrueNode) == true)
-			return;
-		if (DoNotUnloadThese.Contains(FalseNode) == true)
-			return;
-
-		UnloadList.Add(TrueNode);
-		if (TrueNode.PreloadsInstantly() == true)
+		if (TrueNode != null && DoNotUnloadThese.Contains(TrueNode) == false)
 		{
-			TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+			UnloadList.Add(TrueNode);
+			if (TrueNode.PreloadsInstantly() == true)
+			{
+				TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+			}
 		}
-		UnloadList.Add(FalseNode);
-		if (FalseNode.PreloadsInstantly() == true)
+		if (FalseNode != null && DoNotUnloadThese.Contains(FalseNode) == false)
 		{
-			FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+			UnloadList.Add(FalseNode);
+			if (FalseNode.PreloadsInstantly() == true)
+			{
+				FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+			}
 		}
 	}
 

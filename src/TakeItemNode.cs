@@ -50,7 +50,7 @@ public class TakeItemNode : ConversationNode
 	public override void Unload()
 	{
 		AnimationState AS = MyCharacter.animation[NameOnly];
-		if(AS != null)
+		if(AS != null && AnimClip != null)
 		{
 			MyCharacter.animation.RemoveClip(AS.clip);
 		}
@@ -68,11 +68,12 @@ public class TakeItemNode : ConversationNode
 	{
 		AnimClip = C;
 		
-		while(MyCharacter.animation[NameOnly] != null)
+		while(AnimClip != null && MyCharacter.animation[NameOnly] != null)
 		{
 			NameOnly += "_1";
 		}
-		MyCharacter.animation.AddClip(AnimClip, NameOnly);
+		if(AnimClip != null)
+		{ MyCharacter.animation.AddClip(AnimClip, NameOnly); }
 		
 		SetPreloaded();
 		
@@ -89,6 +90,7 @@ public class TakeItemNode : ConversationNode
 		MyCharacter = CharacterManager.GetInstance().GetCharacter(Char);
 		if(Anim != string.Empty)
 		{
+			NameOnly = Anim;
 			if(Anim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(Anim);

@@ -41,21 +41,22 @@ public class TaskActiveNode : ConversationNode
 	
 	public override void GetUnloadChildren(List<ConversationNode> DoNotUnloadThese,List<ConversationNode> UnloadList)
 	{
-		if(DoNotUnloadThese.Contains(TrueNode))
-		{ return; }
-		if(DoNotUnloadThese.Contains(FalseNode))
-		{ return; }
-		
-		UnloadList.Add(TrueNode);
-		if(TrueNode.PreloadsInstantly())
+		if(TrueNode != null && !DoNotUnloadThese.Contains(TrueNode))
 		{
-			TrueNode.GetUnloadChildren(DoNotUnloadThese,UnloadList);
+			UnloadList.Add(TrueNode);
+			if(TrueNode.PreloadsInstantly())
+			{
+				TrueNode.GetUnloadChildren(DoNotUnloadThese,UnloadList);
+			}
 		}
 		
-		UnloadList.Add(FalseNode);
-		if(FalseNode.PreloadsInstantly())
+		if(FalseNode != null && !DoNotUnloadThese.Contains(FalseNode))
 		{
-			FalseNode.GetUnloadChildren(DoNotUnloadThese,UnloadList);
+			UnloadList.Add(FalseNode);
+			if(FalseNode.PreloadsInstantly())
+			{
+				FalseNode.GetUnloadChildren(DoNotUnloadThese,UnloadList);
+			}
 		}
 	}
 	

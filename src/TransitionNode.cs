@@ -66,7 +66,7 @@ public class TransitionNode : ConversationNode
 	public override void Unload()
 	{
 		AnimationState AS = MyCharacter.animation[NameOnly];
-		if(AS != null)
+		if(AS != null && AnimClip != null)
 		{
 			MyCharacter.animation.RemoveClip(AS.clip);
 		}
@@ -85,11 +85,12 @@ public class TransitionNode : ConversationNode
 	{
 		AnimClip = C;
 		
-		while(MyCharacter.animation[NameOnly] != null)
+		while(AnimClip != null && MyCharacter.animation[NameOnly] != null)
 		{
 			NameOnly += "_1";
 		}
-		MyCharacter.animation.AddClip(AnimClip, NameOnly);
+		if(AnimClip != null)
+		{ MyCharacter.animation.AddClip(AnimClip, NameOnly); }
 		
 		SetPreloaded();
 		
@@ -112,6 +113,7 @@ public class TransitionNode : ConversationNode
 		
 		if(Anim != string.Empty)
 		{
+			NameOnly = Anim;
 			if(Anim.Contains("/"))
 			{
 				NameOnly = GetNameOfAnimation(Anim);
@@ -162,6 +164,7 @@ public class TransitionNode : ConversationNode
 		CurrentTime = 0.0f;
 		bStarted = true;
 		bMaxTimeSet = false;
+		bPlayedSource = false;
 		PlayingWalk = false;
 		
 		AnimController = MyCharacter.PlayAnimation(NameOnly, 0.25f, 1.0f, WrapMode.ClampForever);

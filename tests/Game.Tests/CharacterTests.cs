@@ -186,4 +186,14 @@ public class CharacterTests
 		Assert.Equal("Dance", Anims.GetAnimState(2).name);
 		Assert.InRange(Anims.GetAnimState(2).weight, 0.01f, 0.99f);
 	}
+
+	[Fact]
+	public void AnAnimationNamedWithNoFolderPlaysTheCharactersOwnClipOnEachRun()
+	{
+		Stage.NewGame(() => PlayerObject().GetComponent<Animation>().AddClip(new AnimationClip { name = "Wave", length = 2f }, "Wave"));
+
+		// Each run waits for the wave, and ends: the first one's unload leaves the clip with the player.
+		Assert.InRange(Play("WaveByName.txt"), 2f, 3f);
+		Assert.InRange(Play("WaveByName.txt"), 2f, 3f);
+	}
 }
