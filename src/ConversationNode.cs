@@ -96,6 +96,14 @@ public abstract class ConversationNode
 			}
 		}
 	}
+
+	// One branch of a condition, with its children, unless it is kept or not wired.
+	protected void UnloadBranch(ConversationNode Node, List<ConversationNode> DoNotUnloadThese, List<ConversationNode> UnloadList)
+	{
+		if(Node == null || DoNotUnloadThese.Contains(Node)) return;
+		UnloadList.Add(Node);
+		if(Node.PreloadsInstantly()) Node.GetUnloadChildren(DoNotUnloadThese, UnloadList);
+	}
 	
 
 	protected void ChildrenPreloadedToo( bool bFlagsFixed )

@@ -40,16 +40,8 @@ if (PreloadsInstantly())
 
     public override void GetUnloadChildren(List<ConversationNode> DoNotUnloadThese,List<ConversationNode> UnloadList)
     {
-            if (TrueNode != null && !DoNotUnloadThese.Contains(TrueNode))
-            {
-                UnloadList.Add(TrueNode);
-                if (TrueNode.PreloadsInstantly()) TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
-            }
-            if (FalseNode != null && !DoNotUnloadThese.Contains(FalseNode))
-            {
-                UnloadList.Add(FalseNode);
-                if (FalseNode.PreloadsInstantly()) FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
-            }
+            UnloadBranch(TrueNode, DoNotUnloadThese, UnloadList);
+            UnloadBranch(FalseNode, DoNotUnloadThese, UnloadList);
     }
 
     public override void Unload()

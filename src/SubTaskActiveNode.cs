@@ -50,22 +50,8 @@ public class SubTaskActiveNode : ConversationNode
 
 	public override void GetUnloadChildren(List<ConversationNode> DoNotUnloadThese, List<ConversationNode> UnloadList)
 	{
-		if (TrueNode != null && DoNotUnloadThese.Contains(TrueNode) == false)
-		{
-			UnloadList.Add(TrueNode);
-			if (TrueNode.PreloadsInstantly() == true)
-			{
-				TrueNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
-			}
-		}
-		if (FalseNode != null && DoNotUnloadThese.Contains(FalseNode) == false)
-		{
-			UnloadList.Add(FalseNode);
-			if (FalseNode.PreloadsInstantly() == true)
-			{
-				FalseNode.GetUnloadChildren(DoNotUnloadThese, UnloadList);
-			}
-		}
+		UnloadBranch(TrueNode, DoNotUnloadThese, UnloadList);
+		UnloadBranch(FalseNode, DoNotUnloadThese, UnloadList);
 	}
 
 	public override void Unload()

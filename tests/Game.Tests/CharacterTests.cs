@@ -152,18 +152,14 @@ public class CharacterTests
 	[Fact]
 	public void ACharacterWhoComesInAfterTheScenesSetupIsPausedAndResumedWithTheRest()
 	{
-		System.IO.StringWriter Log = new System.IO.StringWriter();
-		System.IO.TextWriter Console = System.Console.Out;
-		System.Console.SetOut(Log);
-		try
+		string Log = Stage.Log(() =>
 		{
 			Stage.NewGame(() => { });
 			new GameObject("Visitor", typeof(Animation), typeof(NavMeshAgent), typeof(Character));
 			Program.Command("key Escape");
 			Program.Command("key Escape");
-		}
-		finally { System.Console.SetOut(Console); }
-		Assert.DoesNotContain("NullReferenceException", Log.ToString());
+		});
+		Assert.DoesNotContain("NullReferenceException", Log);
 	}
 
 	// Notes each default idle a character takes, with where it stands then.

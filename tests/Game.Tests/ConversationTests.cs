@@ -190,10 +190,7 @@ public class ConversationTests
 	[Fact]
 	public void AnUnknownFirstPanelIsReportedNothingPlaysAndTheGameGoesOn()
 	{
-		System.IO.StringWriter Log = new System.IO.StringWriter();
-		System.IO.TextWriter Console = System.Console.Out;
-		System.Console.SetOut(Log);
-		try
+		string Log = Stage.Log(() =>
 		{
 			Stage.NewGame(() => { Scene().OpeningConversations = new[] { Opening("Unknown.txt") }; Talk("Box", At, "ExamineBox.txt"); Talk("Odd", Elsewhere, "Unknown.txt"); });
 			Stage.Point(At + new Vector3(0, 0.5f, 0));
@@ -202,11 +199,10 @@ public class ConversationTests
 			Assert.Equal("Box", HotspotPanel.GetInstance().HotspotDisplayNameLabel.text);
 			Stage.Click(Elsewhere, 1f);
 			Stage.Click(At, 3f);
-		}
-		finally { System.Console.SetOut(Console); }
-		Assert.Contains("Unknown ConversationNode Type: Teleport", Log.ToString());
-		Assert.Contains("FirstNode Is Null!", Log.ToString());
-		Assert.Contains("Exception: System.NullReferenceException", Log.ToString());
+		});
+		Assert.Contains("Unknown ConversationNode Type: Teleport", Log);
+		Assert.Contains("FirstNode Is Null!", Log);
+		Assert.Contains("Exception: System.NullReferenceException", Log);
 		Assert.Equal(new[] { "A plain box.", "Nothing inside." }, Reader.Lines);
 	}
 }

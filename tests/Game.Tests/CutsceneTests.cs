@@ -37,6 +37,17 @@ public class CutsceneTests
 		return CharacterTests.PlayerObject().GetComponent<Character>();
 	}
 
+	// A line the player speaks, with its lip-sync, its voice file and a talking animation.
+	static void Line(USSequencer S, float At, float For, string Dialogue, string LipSync, string Voice)
+	{
+		DialogueCutsceneEvent L = Event<DialogueCutsceneEvent>(S, At, For);
+		L.Char = Player();
+		L.Dialogue = Dialogue;
+		L.LipSyncAnim = LipSync;
+		L.AudioClip = Voice;
+		L.Anim = new AnimationClip { name = "Talk", length = 1f };
+	}
+
 	[Fact]
 	public void PlayCutsceneSpeaksTheLineOnItsTimelineThenThePendingConversationPlays()
 	{
@@ -45,12 +56,7 @@ public class CutsceneTests
 		{
 			S = Intro();
 			Event<BeginConversationCutsceneEvent>(S, 0, 0).Conversation = Stage.Graph("AfterCutscene.txt");
-			DialogueCutsceneEvent Line = Event<DialogueCutsceneEvent>(S, 0.5f, 1.4f);
-			Line.Char = Player();
-			Line.Dialogue = "Curtain up!";
-			Line.LipSyncAnim = "Lipsync/Scene5/Player/CurtainUp";
-			Line.AudioClip = "CurtainUp";
-			Line.Anim = new AnimationClip { name = "Talk", length = 1f };
+			Line(S, 0.5f, 1.4f, "Curtain up!", "Lipsync/Scene5/Player/CurtainUp", "CurtainUp");
 			Event<EndDialogueCutsceneEvent>(S, 2f, 0);
 		});
 		AudioTests.Wav("CurtainUp", 1f);
@@ -81,26 +87,17 @@ public class CutsceneTests
 		Stage.NewGame(() =>
 		{
 			S = Intro();
-			DialogueCutsceneEvent Line = Event<DialogueCutsceneEvent>(S, 0, 1);
-			Line.Char = Player();
-			Line.Dialogue = "Curtain up!";
-			Line.LipSyncAnim = "Lipsync/Scene5/Player/CurtainUp";
-			Line.AudioClip = "CurtainUp";
-			Line.Anim = new AnimationClip { name = "Talk", length = 1f };
+			Line(S, 0, 1, "Curtain up!", "Lipsync/Scene5/Player/CurtainUp", "CurtainUp");
 			Event<EndDialogueCutsceneEvent>(S, 1f, 0);
 		});
 		CharacterTests.Play("ExamineBox.txt");
-		System.IO.StringWriter Log = new System.IO.StringWriter();
-		System.IO.TextWriter Console = System.Console.Out;
-		System.Console.SetOut(Log);
-		try
+		string Log = Stage.Log(() =>
 		{
 			CutsceneManager.GetInstance().PlayCutscene("Intro");
 			Until(S, 1.5f);
-		}
-		finally { System.Console.SetOut(Console); }
+		});
 		Assert.Equal(new[] { "A plain box.", "Nothing inside.", "Curtain up!" }, Reader.Lines);
-		Assert.DoesNotContain("Exception", Log.ToString());
+		Assert.DoesNotContain("Exception", Log);
 	}
 
 	[Fact]
@@ -198,12 +195,7 @@ public class CutsceneTests
 		{
 			S = Intro();
 			Player().animation.AddClip(new AnimationClip { name = "Hello", length = 1f }, "Hello");
-			DialogueCutsceneEvent Line = Event<DialogueCutsceneEvent>(S, 0, 1.4f);
-			Line.Char = Player();
-			Line.Dialogue = "Hello!";
-			Line.LipSyncAnim = "Hello";
-			Line.AudioClip = "Hello";
-			Line.Anim = new AnimationClip { name = "Talk", length = 1f };
+			Line(S, 0, 1.4f, "Hello!", "Hello", "Hello");
 		});
 		AudioTests.Wav("Hello", 1f);
 		CharacterTests.Begin("Cutscene.txt");

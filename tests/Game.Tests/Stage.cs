@@ -52,6 +52,17 @@ static class Stage
 		return Spot;
 	}
 
+	// What the game logs to the console while Run runs.
+	public static string Log(Action Run)
+	{
+		System.IO.StringWriter Log = new System.IO.StringWriter();
+		System.IO.TextWriter Console = System.Console.Out;
+		System.Console.SetOut(Log);
+		try { Run(); }
+		finally { System.Console.SetOut(Console); }
+		return Log.ToString();
+	}
+
 	// Points the mouse at a place in the world, as seen by the scene's camera.
 	public static void Point(Vector3 At)
 	{
