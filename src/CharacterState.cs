@@ -11,13 +11,13 @@ public abstract class CharacterState
 		Turning
 	}
 	
-	protected Character ha;
+	protected Character Owner;
 	
 	protected bool bPaused;
 	
 	public CharacterState(Character C)
 	{
-		ha = C;
+		Owner = C;
 	}
 	
 	public virtual State GetState()

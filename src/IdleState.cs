@@ -26,11 +26,11 @@ public class IdleState : CharacterState
 		CharacterAnimationController AC = null;
 		if(bInstant)
 		{
-			AC = ha.PlayAnimation(ha.GetIdleAnimName(),0f,1);
+			AC = Owner.PlayAnimation(Owner.GetIdleAnimName(),0f,1);
 		}
 		else
 		{
-			AC = ha.PlayAnimation(ha.GetIdleAnimName(),.25f,1);
+			AC = Owner.PlayAnimation(Owner.GetIdleAnimName(),.25f,1);
 		}
 		AC.SetSpeed(1);
 	}
