@@ -18,91 +18,91 @@ public class PathMesh : MonoBehaviour
 
     void OnEnable()
     {
-        Messenger<bool>.AddListener(MessengerMessageType.ActionQueueBegins, Disable1);
-        Messenger<bool>.AddListener(MessengerMessageType.ActionQueueEnds, Enable1);
+        Messenger<bool>.AddListener(MessengerMessageType.ActionQueueBegins, Disable_ActionQueue);
+        Messenger<bool>.AddListener(MessengerMessageType.ActionQueueEnds, Enable_ActionQueue);
 
-        Messenger<bool>.AddListener(MessengerMessageType.RadialMenuOpens, Disable3);
-        Messenger<bool>.AddListener(MessengerMessageType.RadialMenuCloses, Enable3);
-        Messenger<bool>.AddListener(MessengerMessageType.RadialMenuClosesInstantly, Enable3B);
+        Messenger<bool>.AddListener(MessengerMessageType.RadialMenuOpens, Disable_RadialMenu);
+        Messenger<bool>.AddListener(MessengerMessageType.RadialMenuCloses, Enable_RadialMenu);
+        Messenger<bool>.AddListener(MessengerMessageType.RadialMenuClosesInstantly, Enable_RadialMenuInstantly);
 
-        Messenger<bool>.AddListener(MessengerMessageType.InventoryOpens, Disable4);
-        Messenger<bool>.AddListener(MessengerMessageType.InventoryCloses, Enable4);
+        Messenger<bool>.AddListener(MessengerMessageType.InventoryOpens, Disable_Inventory);
+        Messenger<bool>.AddListener(MessengerMessageType.InventoryCloses, Enable_Inventory);
 
-        Messenger<bool>.AddListener(MessengerMessageType.PauseGame, Disable5);
-        Messenger<bool>.AddListener(MessengerMessageType.ResumeGame, Enable5);
+        Messenger<bool>.AddListener(MessengerMessageType.PauseGame, Disable_PauseResume);
+        Messenger<bool>.AddListener(MessengerMessageType.ResumeGame, Enable_PauseResume);
     }
 
     void OnDisable()
     {
-        Messenger<bool>.RemoveListener(MessengerMessageType.ActionQueueBegins, Disable1);
-        Messenger<bool>.RemoveListener(MessengerMessageType.ActionQueueEnds, Enable1);
+        Messenger<bool>.RemoveListener(MessengerMessageType.ActionQueueBegins, Disable_ActionQueue);
+        Messenger<bool>.RemoveListener(MessengerMessageType.ActionQueueEnds, Enable_ActionQueue);
 
-        Messenger<bool>.RemoveListener(MessengerMessageType.RadialMenuOpens, Disable3);
-        Messenger<bool>.RemoveListener(MessengerMessageType.RadialMenuCloses, Enable3);
-        Messenger<bool>.RemoveListener(MessengerMessageType.RadialMenuClosesInstantly, Enable3B);
+        Messenger<bool>.RemoveListener(MessengerMessageType.RadialMenuOpens, Disable_RadialMenu);
+        Messenger<bool>.RemoveListener(MessengerMessageType.RadialMenuCloses, Enable_RadialMenu);
+        Messenger<bool>.RemoveListener(MessengerMessageType.RadialMenuClosesInstantly, Enable_RadialMenuInstantly);
 
-        Messenger<bool>.RemoveListener(MessengerMessageType.InventoryOpens, Disable4);
-        Messenger<bool>.RemoveListener(MessengerMessageType.InventoryCloses, Enable4);
+        Messenger<bool>.RemoveListener(MessengerMessageType.InventoryOpens, Disable_Inventory);
+        Messenger<bool>.RemoveListener(MessengerMessageType.InventoryCloses, Enable_Inventory);
 
-        Messenger<bool>.RemoveListener(MessengerMessageType.PauseGame, Disable5);
-        Messenger<bool>.RemoveListener(MessengerMessageType.ResumeGame, Enable5);
+        Messenger<bool>.RemoveListener(MessengerMessageType.PauseGame, Disable_PauseResume);
+        Messenger<bool>.RemoveListener(MessengerMessageType.ResumeGame, Enable_PauseResume);
     }
 
 
-    void Enable1(bool b)
+    void Enable_ActionQueue(bool b)
     {
         ActionQueue++;
         Enable(b);
     }
-    void Disable1(bool b)
+    void Disable_ActionQueue(bool b)
     {
         ActionQueue--;
         Disable(b);
     }
 
-    void Enable2(bool b)
+    void Enable_Conversation(bool b)
     {
         Conversation++;
         Enable(b);
     }
-    void Disable2(bool b)
+    void Disable_Conversation(bool b)
     {
         Conversation--;
         Disable(b);
     }
     
 
-    void Enable3(bool b)
+    void Enable_RadialMenu(bool b)
     {
         RadialMenu++;
         Enable(b);
     }
-    void Enable3B(bool b)
+    void Enable_RadialMenuInstantly(bool b)
     {
     }
-    void Disable3(bool b)
+    void Disable_RadialMenu(bool b)
     {
         RadialMenu--;
         Disable(b);
     }
 
-    void Enable4(bool b)
+    void Enable_Inventory(bool b)
     {
         Inventory++;
         Enable(b);
     }
-    void Disable4(bool b)
+    void Disable_Inventory(bool b)
     {
         Inventory--;
         Disable(b);
     }
 
-    void Enable5(bool b)
+    void Enable_PauseResume(bool b)
     {
         Pause_Resume++;
         Enable(b);
     }
-    void Disable5(bool b)
+    void Disable_PauseResume(bool b)
     {
         Pause_Resume--;
         Disable(b);
