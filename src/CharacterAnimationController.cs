@@ -138,7 +138,7 @@ public class CharacterAnimationController
 	{
 		if (this.CurrentAnimationState1 != null)
 		{
-			this.RemoveAnimState(1);
+			this.RemoveAnimState(AnimSlot.ANIM_STATE_1);
 		}
 		this.CurrentAnimationState1 = this.CurrentAnimationState2;
 		if (this.CurrentAnimationState1 != null)
@@ -198,19 +198,19 @@ public class CharacterAnimationController
 
 	public void RemoveAnimState(int iIndex)
 	{
-		if (iIndex == 1)
+		if (iIndex == AnimSlot.ANIM_STATE_1)
 		{
 			this.CurrentAnimationState1.enabled = false;
 			this.CurrentAnimationState1 = null;
 		}
-		if (iIndex == 2)
+		if (iIndex == AnimSlot.ANIM_STATE_2)
 		{
 		}
 	}
 
 	public AnimationState SetAnimState(string A, int iIndex, WrapMode W)
 	{
-		if (iIndex == 1)
+		if (iIndex == AnimSlot.ANIM_STATE_1)
 		{
 			AnimationState currentAnimationState = this.CurrentAnimationState1;
 			this.CurrentAnimationState1 = this.Char.animation[A];
@@ -230,7 +230,7 @@ public class CharacterAnimationController
 			}
 			return this.CurrentAnimationState1;
 		}
-		if (iIndex == 2)
+		if (iIndex == AnimSlot.ANIM_STATE_2)
 		{
 			AnimationState currentAnimationState2 = this.CurrentAnimationState2;
 			this.CurrentAnimationState2 = this.Char.animation[A];
@@ -251,7 +251,7 @@ public class CharacterAnimationController
 
 	public AnimationState GetAnimState()
 	{
-		return this.GetAnimState(2);
+		return this.GetAnimState(AnimSlot.ANIM_STATE_2);
 	}
 
 	public AnimationState GetFacialAnimState()
@@ -261,11 +261,11 @@ public class CharacterAnimationController
 
 	public AnimationState GetAnimState(int i)
 	{
-		if (i == 1)
+		if (i == AnimSlot.ANIM_STATE_1)
 		{
 			return this.CurrentAnimationState1;
 		}
-		if (i == 2)
+		if (i == AnimSlot.ANIM_STATE_2)
 		{
 			return this.CurrentAnimationState2;
 		}
