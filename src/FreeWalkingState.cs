@@ -60,7 +60,7 @@ public class FreeWalkingState : CharacterState
 			Agent.SetDestination(Char.transform.position + VelocityVector);
 			
 			AnimController.AdvanceTime(Time.deltaTime * SpeedFactor * Char.GetWalkAnimationSpeed(),false);
-			return VelocityVector.magnitude >= .001f;
+			return VelocityVector.magnitude >= GamepadController.MinWalkingSpeed;
 		}
 		else
 		{

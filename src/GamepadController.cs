@@ -94,7 +94,7 @@ public class GamepadController : MonoBehaviour
 		if (this.Controls == ProfileManager.ControlType.Controller && this.Activated && this.Enabled == 1)
 		{
 			Vector3 vector = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
-			if (vector.magnitude > 0.001f && this.Char.GetCurrentState() == CharacterState.State.Idle)
+			if (vector.magnitude > MinWalkingSpeed && this.Char.GetCurrentState() == CharacterState.State.Idle)
 			{
 				this.Char.BeginWalking(this);
 			}
