@@ -145,7 +145,7 @@ public class CRSpline
     public Vector3 Velocity(float t)
     {
         int numSections = pts.Length - 3;
-        int tSec = (int)Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
+        int tSec = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
         float u = t * numSections - tSec;
 
         Vector3 a = pts[tSec + 0];

@@ -109,7 +109,7 @@ public class GameCamera : MonoBehaviour
     private void SetAR(int X, int Y)
     {
         float AR = 1.7777778f;
-        float CurrentAR = (float) X / (float) Y;
+        float CurrentAR = (float) X / Y;
         float R = CurrentAR / AR;
 
         Camera C = GetComponent<Camera>();

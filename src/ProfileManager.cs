@@ -399,7 +399,7 @@ public class ProfileManager : MonoBehaviour
         {
             Resolution R = Res[index];
 
-            float Ratio = (float)R.width / (float)R.height;
+            float Ratio = (float)R.width / R.height;
 
             if (Mathf.Abs(Ratio - (16.0f / 9.0f)) < 0.01f)
             {
