@@ -384,8 +384,7 @@ public class CharacterAnimationController
 			{
 				if (this.AnimationStateBlendTime2 < this.AnimationStateBlendMax2)
 				{
-					float weight = this.AnimationStateBlendTime2 / this.AnimationStateBlendMax2;
-					this.CurrentAnimationState2.weight = weight;
+					this.CurrentAnimationState2.weight = this.AnimationStateBlendTime2 / this.AnimationStateBlendMax2;
 				}
 				else
 				{

@@ -283,8 +283,6 @@ public class CrossPlatformInput : MonoBehaviour
     /// <returns></returns>
     public static Vector2 GetUIPosition(Vector3 Pos)
     {
-        Vector3 V = new Vector3(1920f, 1080f); 
-
         // Screen pixels with the origin at the bottom left; z, the depth in front of the camera,
         // is dropped when the result is returned as a Vector2.
         Vector3 DistanceToCamera = CameraManager.GetInstance().GetCurrentCamera().GetCamera().WorldToScreenPoint(Pos);

@@ -11,8 +11,7 @@ public class Screenshot : MonoBehaviour
 	
 	void Awake()
 	{
-		string FilenameRoot1 = Application.persistentDataPath;
-		FilenameRoot = FilenameRoot1 + "/Screenshots/";
+		FilenameRoot = Application.persistentDataPath + "/Screenshots/";
 	
 		EnsureDirectoryExists();
 	

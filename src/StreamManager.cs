@@ -63,16 +63,14 @@ public class StreamManager : MonoBehaviour
                         // We finished! Hashoah! 'Tis done!
                         if (SO is StreamingAnimation)
                         {
-                            StreamingAnimation SA = (StreamingAnimation)SO;
-                            Object O = SA.GetAsset();
+                            Object O = SO.GetAsset();
                             AnimationClip Clip = Instantiate(O) as AnimationClip;
                             Clip.name = O.name;
                             SO.FinishCallback(Clip);
                         }
                         else if (SO is StreamingAudio)
                         {
-                            StreamingAudio SA = (StreamingAudio)SO;
-                            AudioClip Clip = SA.GetAsset() as AudioClip;
+                            AudioClip Clip = SO.GetAsset() as AudioClip;
                             SO.FinishCallback(Clip);
                         }
                         else

@@ -22,8 +22,7 @@ public class XMLInHandler : XMLHandler
         XmlElement RootNode = XmlData.DocumentElement;
         if (RootNode.Name == RootName)
         {
-            XMLInHandler H = new XMLInHandler(Reader, XmlData, RootNode);
-            return H;
+            return new XMLInHandler(Reader, XmlData, RootNode);
         }
         Reader.Close();
         return null;
