@@ -306,20 +306,11 @@ public class CharacterAnimationController
 	public void DebugAnimsPlaying()
 	{
 		Debug.LogWarning("Active Anims...::" + this.Char.gameObject.name);
-		foreach (object obj in this.Char.gameObject.animation)
+		foreach (AnimationState animationState in this.Char.gameObject.animation)
 		{
-			AnimationState animationState = (AnimationState)obj;
 			if (animationState.enabled)
 			{
-				Debug.LogWarning(string.Concat(new object[]
-				{
-					"Anim:",
-					animationState.name,
-					"::Layer:",
-					animationState.layer,
-					"::Weight:",
-					animationState.weight
-				}));
+				Debug.LogWarning("Anim:" + animationState.name + "::Layer:" + animationState.layer + "::Weight:" + animationState.weight);
 			}
 		}
 	}
