@@ -89,9 +89,9 @@ public class CameraTransition : MonoBehaviour {
 			ProcessUpdate( fTime + Time.deltaTime );
 		}
 	}
-	public void ProcessUpdate( float DeltaTime ) {
+	public void ProcessUpdate( float NewTime ) {
 	
-		fTime = DeltaTime;
+		fTime = NewTime;
 		if( fTime <= 1.25f ) {
 			Twirl.angle = EZAnimation.circInOut( fTime, 0f, 180f, 1.25f );
 			return;

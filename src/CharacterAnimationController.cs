@@ -212,7 +212,7 @@ public class CharacterAnimationController
 	{
 		if (iIndex == AnimSlot.ANIM_STATE_1)
 		{
-			AnimationState currentAnimationState = this.CurrentAnimationState1;
+			AnimationState previousAnimationState = this.CurrentAnimationState1;
 			this.CurrentAnimationState1 = this.Char.animation[A];
 			this.CurrentAnimationState1.layer = 1;
 			this.Char.animation.Play(A);
@@ -220,30 +220,30 @@ public class CharacterAnimationController
 			this.CurrentAnimationState1.enabled = true;
 			this.CurrentAnimationState1.blendMode = AnimationBlendMode.Blend;
 			this.CurrentAnimationState1.wrapMode = W;
-			if (currentAnimationState != null)
+			if (previousAnimationState != null)
 			{
-				this.CurrentAnimationState1.wrapMode = currentAnimationState.wrapMode;
-				this.CurrentAnimationState1.weight = currentAnimationState.weight;
-				this.CurrentAnimationState1.speed = currentAnimationState.speed;
-				currentAnimationState.enabled = false;
-				currentAnimationState.weight = 0f;
+				this.CurrentAnimationState1.wrapMode = previousAnimationState.wrapMode;
+				this.CurrentAnimationState1.weight = previousAnimationState.weight;
+				this.CurrentAnimationState1.speed = previousAnimationState.speed;
+				previousAnimationState.enabled = false;
+				previousAnimationState.weight = 0f;
 			}
 			return this.CurrentAnimationState1;
 		}
 		if (iIndex == AnimSlot.ANIM_STATE_2)
 		{
-			AnimationState currentAnimationState2 = this.CurrentAnimationState2;
+			AnimationState previousAnimationState = this.CurrentAnimationState2;
 			this.CurrentAnimationState2 = this.Char.animation[A];
 			this.CurrentAnimationState2.layer = 2;
 			this.Char.animation.Play(A);
 			this.bFacialAnimation = false;
 			this.CurrentAnimationState2.enabled = true;
-			this.CurrentAnimationState2.wrapMode = currentAnimationState2.wrapMode;
-			this.CurrentAnimationState2.weight = currentAnimationState2.weight;
+			this.CurrentAnimationState2.wrapMode = previousAnimationState.wrapMode;
+			this.CurrentAnimationState2.weight = previousAnimationState.weight;
 			this.CurrentAnimationState2.blendMode = AnimationBlendMode.Blend;
-			this.CurrentAnimationState2.speed = currentAnimationState2.speed;
-			currentAnimationState2.enabled = false;
-			currentAnimationState2.weight = 0f;
+			this.CurrentAnimationState2.speed = previousAnimationState.speed;
+			previousAnimationState.enabled = false;
+			previousAnimationState.weight = 0f;
 			return this.CurrentAnimationState2;
 		}
 		return this.CurrentAnimationState2;

@@ -129,10 +129,10 @@ public class CharacterManager : MonoBehaviour
 
 	public bool GetTalkingHeadsCamera(PublicConstants.Character C, int HeadCam, out Camera Ca)
 	{
-		Camera[] array;
-		bool value = this.TalkingHeadsCamDictionary.TryGetValue(C, out array);
-		Ca = (value ? array[HeadCam] : null);
-		return value;
+		Camera[] Cameras;
+		bool bFound = this.TalkingHeadsCamDictionary.TryGetValue(C, out Cameras);
+		Ca = (bFound ? Cameras[HeadCam] : null);
+		return bFound;
 	}
 
 	public List<Character> GetAllCharacters()
