@@ -6,10 +6,6 @@ public class CoroutineManager : MonoBehaviour
 {
 	protected static CoroutineManager Instance;
 
-	public CoroutineManager()
-	{
-	}
-
 	public void Awake()
 	{
 		CoroutineManager.Instance = this;
