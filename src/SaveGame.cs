@@ -709,7 +709,7 @@ public class SaveGameScene
 			HotspotMap.Add(H.gameObject.name, Spot);
 		}
 		
-		Spot.ExamineActionEnabled = false;;
+		Spot.ExamineActionEnabled = false;
 	}
 	
 	public void DisableHotspotExitAction(Hotspot H)
@@ -721,7 +721,7 @@ public class SaveGameScene
 			HotspotMap.Add(H.gameObject.name, Spot);
 		}
 		
-		Spot.ExitActionEnabled = false;;
+		Spot.ExitActionEnabled = false;
 	}
 	
 	public void DisableHotspotItemAction(Hotspot H)
