@@ -13,7 +13,6 @@ public class CharacterLockdown : MonoBehaviour
 	{
 		yield return 1;
 		this.LockdownConversation = GraphReader.GetInstance().LoadConversation(this.LockdownConversationText);
-		yield break;
 	}
 
 	public bool IsLockedDown()

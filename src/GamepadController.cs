@@ -16,7 +16,6 @@ public class GamepadController : MonoBehaviour
 	{
 		yield return 1;
 		this.TransformCamera = CameraManager.GetInstance().GetCurrentCamera();
-		yield break;
 	}
 
 	public static GamepadController GetInstance()
