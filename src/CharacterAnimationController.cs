@@ -138,7 +138,7 @@ public class CharacterAnimationController
 	{
 		if (this.CurrentAnimationState1 != null)
 		{
-			this.RemoveAnimState(1);
+			this.RemoveAnimState(AnimSlot.ANIM_STATE_1);
 		}
 		this.CurrentAnimationState1 = this.CurrentAnimationState2;
 		if (this.CurrentAnimationState1 != null)
@@ -198,21 +198,21 @@ public class CharacterAnimationController
 
 	public void RemoveAnimState(int iIndex)
 	{
-		if (iIndex == 1)
+		if (iIndex == AnimSlot.ANIM_STATE_1)
 		{
 			this.CurrentAnimationState1.enabled = false;
 			this.CurrentAnimationState1 = null;
 		}
-		if (iIndex == 2)
+		if (iIndex == AnimSlot.ANIM_STATE_2)
 		{
 		}
 	}
 
 	public AnimationState SetAnimState(string A, int iIndex, WrapMode W)
 	{
-		if (iIndex == 1)
+		if (iIndex == AnimSlot.ANIM_STATE_1)
 		{
-			AnimationState currentAnimationState = this.CurrentAnimationState1;
+			AnimationState previousAnimationState = this.CurrentAnimationState1;
 			this.CurrentAnimationState1 = this.Char.animation[A];
 			this.CurrentAnimationState1.layer = 1;
 			this.Char.animation.Play(A);
@@ -220,30 +220,30 @@ public class CharacterAnimationController
 			this.CurrentAnimationState1.enabled = true;
 			this.CurrentAnimationState1.blendMode = AnimationBlendMode.Blend;
 			this.CurrentAnimationState1.wrapMode = W;
-			if (currentAnimationState != null)
+			if (previousAnimationState != null)
 			{
-				this.CurrentAnimationState1.wrapMode = currentAnimationState.wrapMode;
-				this.CurrentAnimationState1.weight = currentAnimationState.weight;
-				this.CurrentAnimationState1.speed = currentAnimationState.speed;
-				currentAnimationState.enabled = false;
-				currentAnimationState.weight = 0f;
+				this.CurrentAnimationState1.wrapMode = previousAnimationState.wrapMode;
+				this.CurrentAnimationState1.weight = previousAnimationState.weight;
+				this.CurrentAnimationState1.speed = previousAnimationState.speed;
+				previousAnimationState.enabled = false;
+				previousAnimationState.weight = 0f;
 			}
 			return this.CurrentAnimationState1;
 		}
-		if (iIndex == 2)
+		if (iIndex == AnimSlot.ANIM_STATE_2)
 		{
-			AnimationState currentAnimationState2 = this.CurrentAnimationState2;
+			AnimationState previousAnimationState = this.CurrentAnimationState2;
 			this.CurrentAnimationState2 = this.Char.animation[A];
 			this.CurrentAnimationState2.layer = 2;
 			this.Char.animation.Play(A);
 			this.bFacialAnimation = false;
 			this.CurrentAnimationState2.enabled = true;
-			this.CurrentAnimationState2.wrapMode = currentAnimationState2.wrapMode;
-			this.CurrentAnimationState2.weight = currentAnimationState2.weight;
+			this.CurrentAnimationState2.wrapMode = previousAnimationState.wrapMode;
+			this.CurrentAnimationState2.weight = previousAnimationState.weight;
 			this.CurrentAnimationState2.blendMode = AnimationBlendMode.Blend;
-			this.CurrentAnimationState2.speed = currentAnimationState2.speed;
-			currentAnimationState2.enabled = false;
-			currentAnimationState2.weight = 0f;
+			this.CurrentAnimationState2.speed = previousAnimationState.speed;
+			previousAnimationState.enabled = false;
+			previousAnimationState.weight = 0f;
 			return this.CurrentAnimationState2;
 		}
 		return this.CurrentAnimationState2;
@@ -251,7 +251,7 @@ public class CharacterAnimationController
 
 	public AnimationState GetAnimState()
 	{
-		return this.GetAnimState(2);
+		return this.GetAnimState(AnimSlot.ANIM_STATE_2);
 	}
 
 	public AnimationState GetFacialAnimState()
@@ -261,11 +261,11 @@ public class CharacterAnimationController
 
 	public AnimationState GetAnimState(int i)
 	{
-		if (i == 1)
+		if (i == AnimSlot.ANIM_STATE_1)
 		{
 			return this.CurrentAnimationState1;
 		}
-		if (i == 2)
+		if (i == AnimSlot.ANIM_STATE_2)
 		{
 			return this.CurrentAnimationState2;
 		}
@@ -306,20 +306,11 @@ public class CharacterAnimationController
 	public void DebugAnimsPlaying()
 	{
 		Debug.LogWarning("Active Anims...::" + this.Char.gameObject.name);
-		foreach (object obj in this.Char.gameObject.animation)
+		foreach (AnimationState animationState in this.Char.gameObject.animation)
 		{
-			AnimationState animationState = (AnimationState)obj;
 			if (animationState.enabled)
 			{
-				Debug.LogWarning(string.Concat(new object[]
-				{
-					"Anim:",
-					animationState.name,
-					"::Layer:",
-					animationState.layer,
-					"::Weight:",
-					animationState.weight
-				}));
+				Debug.LogWarning("Anim:" + animationState.name + "::Layer:" + animationState.layer + "::Weight:" + animationState.weight);
 			}
 		}
 	}
@@ -384,8 +375,7 @@ public class CharacterAnimationController
 			{
 				if (this.AnimationStateBlendTime2 < this.AnimationStateBlendMax2)
 				{
-					float weight = this.AnimationStateBlendTime2 / this.AnimationStateBlendMax2;
-					this.CurrentAnimationState2.weight = weight;
+					this.CurrentAnimationState2.weight = this.AnimationStateBlendTime2 / this.AnimationStateBlendMax2;
 				}
 				else
 				{
