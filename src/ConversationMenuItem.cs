@@ -5,7 +5,7 @@ public class ConversationMenuItem : MonoBehaviour
 {
     protected UILabel MyLabel;
     protected MenuNode Menu;
-    protected Color Red = new Color(0.196f, 0.392f, 0.784f, 1.0f);
+    protected Color Blue = new Color(0.196f, 0.392f, 0.784f, 1.0f);
     protected Color Purple = new Color(1.0f, 0.1f, 1.0f, 1.0f);
     protected int ItemIndex;
 
@@ -22,7 +22,7 @@ public class ConversationMenuItem : MonoBehaviour
         }
         else
         {
-            MyLabel.color = Red;
+            MyLabel.color = Blue;
         }
     }
 
