@@ -71,7 +71,7 @@ public class SetDefaultIdleNode : ConversationNode
 		if(bPlayIdle)
 		{
 			CharacterAnimationController Idle = MyCharacter.PlayAnimation(NewIdleAnim,0,1.0f,WrapMode.Loop);
-			AnimationState anim_state = Idle.GetAnimState((int)(WrapMode.Loop));
+			AnimationState anim_state = Idle.GetAnimState(CharacterAnimationController.AnimSlot.ANIM_STATE_2);
 			anim_state.weight = 1.0f;
 			MyCharacter.animation.Sample();
 		}
