@@ -372,13 +372,12 @@ public class ConversationPanel : MonoBehaviour {
           // LineWidth converts the label's wrap width into unscaled font units, because the font
           // measures text before the label's transform scale is applied.
           string Temp = E.GetLabelText();
-          string Temp2 = Temp;
 
           // Wrap the text appropriately, as per NGUI's backend.
         string output;
         // Wrapping to that width first means the measured height counts the real number of lines
         // the text will span.
-        DialogueLabel.font.WrapText(Temp2, out output, LineWidth, /*fontWidth*/20, 50, true, UIFont.SymbolStyle.None); //The NGUI tip has to be updated in more recent versions
+        DialogueLabel.font.WrapText(Temp, out output, LineWidth, /*fontWidth*/20, 50, true, UIFont.SymbolStyle.None); //The NGUI tip has to be updated in more recent versions
 
         // Now we walk the length.
         Vector2 PrintedSize = DialogueLabel.font.CalculatePrintedSize(output, true, UIFont.SymbolStyle.None);
@@ -824,8 +823,7 @@ public class ConversationPanel : MonoBehaviour {
               NGUITools.SetActiveSelf(DialogueLabel.gameObject, true);
 
               string Temp = E.GetLabelText();
-              string Temp2 = Temp;
-              DialogueLabel.text = Temp2;
+              DialogueLabel.text = Temp;
           }
           else
           {
@@ -837,8 +835,6 @@ public class ConversationPanel : MonoBehaviour {
               // Restore the conversation text
               NGUITools.SetActiveSelf(DialogueLabel.gameObject, true);
 
-              string Temp = E.GetLabelText();  //Temp has no use
-              string Temp2 = Temp;
               // With subtitles off the label is active but blank, so the line is heard without
               // on-screen text.
               DialogueLabel.text = string.Empty;
@@ -864,8 +860,7 @@ public class ConversationPanel : MonoBehaviour {
               NGUITools.SetActiveSelf(DialogueLabel.gameObject, true);
 
               string Temp = N.GetLabelText();
-              string Temp2 = Temp;
-              DialogueLabel.text = Temp2;
+              DialogueLabel.text = Temp;
           }
           else
           {
@@ -878,10 +873,9 @@ public class ConversationPanel : MonoBehaviour {
               NGUITools.SetActiveSelf(DialogueLabel.gameObject, true);
 
               string Temp = N.GetLabelText();
-              string Temp2 = Temp;
               // Unlike the DialogueNode and cutscene versions, the subtitles-off branch here still
               // writes the text, which then shows over the transparent box.
-              DialogueLabel.text = Temp2;
+              DialogueLabel.text = Temp;
           }
       }
 
@@ -908,8 +902,7 @@ public class ConversationPanel : MonoBehaviour {
               NGUITools.SetActiveSelf(DialogueLabel.gameObject, true);
 
               string Temp = N.GetLabelText();
-              string Temp2 = Temp;
-              DialogueLabel.text = Temp2;
+              DialogueLabel.text = Temp;
           }
           else
           {
@@ -921,8 +914,6 @@ public class ConversationPanel : MonoBehaviour {
               // Restore the conversation text
               NGUITools.SetActiveSelf(DialogueLabel.gameObject, true);
 
-              string Temp = N.GetLabelText();	//Temp has no use
-              string Temp2 = Temp;
               // Label is active but empty, so no caption is shown while subtitles are off.
               DialogueLabel.text = string.Empty;
           }
