@@ -500,7 +500,7 @@ public class GraphReader : Spaghetti.SpaghettiMachine {
 		GetFlagNode node=new ConditionalMenuItemNode(D,Flag,Heading);
 		
 		// Map it
-		ProcessedPanelMap.Add(P, node as ConversationNode);
+		ProcessedPanelMap.Add(P, node);
 
 		
 		// Process Children
@@ -508,7 +508,7 @@ public class GraphReader : Spaghetti.SpaghettiMachine {
 			node.SetTrueFalseNodes(ProcessNode(True),ProcessNode(False));
 		}//if
 		
-		return node as ConversationNode;
+		return node;
 	}//ProcessConditionalMenuItemNode
 
 
