@@ -124,7 +124,6 @@ public class ConversationManager : MonoBehaviour
         if (bActive)
         {
             bool bCanLoop = true;
-            float LoopTime = Time.deltaTime;
             while (bCanLoop)
             {
                 bCanLoop = false;
@@ -144,7 +143,6 @@ public class ConversationManager : MonoBehaviour
                         if (bActive)
                         {
                             bCanLoop = true;
-                            LoopTime = 0.0f;
                         }
                     }
                 }
@@ -305,7 +303,6 @@ public class ConversationManager : MonoBehaviour
         }
 
         bool bCanLoop = false;
-        float LoopTime = 0.0f;
         if (bActive)
         {
             bCanLoop = true;
@@ -329,7 +326,6 @@ public class ConversationManager : MonoBehaviour
                     if (bActive)
                     {
                         bCanLoop = true;
-                        LoopTime = 0.0f;
                     }
                 }
             }

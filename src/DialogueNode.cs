@@ -197,7 +197,6 @@ public class DialogueNode : ConversationNode
 					//Check for slashes, if not its a legacy anim
 					if(LipSyncAnim.Contains("/"))
 					{
-						string Name = GetNameOfAnimation(LipSyncAnim);
 						LipSyncFullName = GetFullNameOfAnimation(LipSyncAnim);
 						
 					

@@ -147,7 +147,6 @@ public class SitDownNode : ConversationNode
 
 		StartPos = MyCharacter.transform.position;
 		StartRot = MyCharacter.transform.rotation;
-		Vector3 Direction = SitPosition.position - StartPos;
 		TargetPos = SitPosition.position;
 		TargetRot = SitPosition.rotation;
 	}

@@ -146,7 +146,6 @@ public class StandUpNode : ConversationNode
 
 		StartPos = MyCharacter.transform.position;
 		StartRot = MyCharacter.transform.rotation;
-		NavMeshHit Hit;
 		Vector3 Direction = StandPosition.position - StartPos;
 		TargetPos = StandPosition.position;
 		TargetRot = Quaternion.LookRotation(Direction);

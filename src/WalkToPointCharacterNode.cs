@@ -95,7 +95,6 @@ public class WalkToPointCharacterNode : ConversationNode
         bStartedTurning = false;
 
         float Distance = (MyCharacter.transform.position - Point.position).magnitude;
-        Vector3 V = MyCharacter.transform.position;
         if (Distance <= DistanceApproximationFactor)
         {
             Debug.Log("Already at point:" + PointName + " :: No Need to Walk!");
@@ -111,8 +110,6 @@ public class WalkToPointCharacterNode : ConversationNode
 
     public override bool Update()
     {
-        Vector3 V = MyCharacter.transform.position;
-
         if (bNoNeedToWalk)
         {
             return false;
