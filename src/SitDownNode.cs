@@ -36,11 +36,11 @@ public class SitDownNode : ConversationNode
 	protected bool bFlagsFixed;
 	protected PublicConstants.FixedFlagsCallback OnPreloadComplete;
 
-	public SitDownNode(float De, PublicConstants.Character C, string SUA, string NIA, string SPN, bool bI, string SEN, float V, float TT)
+	public SitDownNode(float De, PublicConstants.Character C, string SDA, string NIA, string SPN, bool bI, string SEN, float V, float TT)
 	{
 		Char = C;
 		Delay = De;
-		SitDownAnim = SUA;
+		SitDownAnim = SDA;
 		NewIdleAnim = NIA;
 		SitPositionName = SPN;
 		bPlayIdle = bI;

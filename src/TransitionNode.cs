@@ -44,14 +44,14 @@ public class TransitionNode : ConversationNode
 	protected PublicConstants.FixedFlagsCallback OnPreloadComplete;
 	
 	public TransitionNode(float De, PublicConstants.Character C,
-		string SUA, string NIA, string SPN, bool bI,
+		string A, string NIA, string PN, bool bI,
 		bool bW, bool bDR, string SEN,  float V, float TT)
 	{
 		Char = C;
 		Delay = De;
-		Anim = SUA;
+		Anim = A;
 		NewIdleAnim = NIA;
-		PointName = SPN;
+		PointName = PN;
 		bPlayIdle = bI;
 		bWalk = bW;
 		bUseDeltaForRotation = bDR;
