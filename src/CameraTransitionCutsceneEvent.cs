@@ -35,7 +35,7 @@ public class CameraTransitionCutsceneEvent : USEventBase
     {
         if (!Application.isPlaying)
         {
-            Duration = 2.5f;
+            Duration = CameraTransition.Duration;
         }
     }
 
