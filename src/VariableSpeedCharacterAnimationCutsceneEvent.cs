@@ -74,35 +74,35 @@ public class VariableSpeedCharacterAnimationCutsceneEvent : USEventBase
         //otherwise overwrite it
         if (PreviousAnim != null)
         {
-            AnimationState prevState = AnimController.GetAnimState(1);
+            AnimationState prevState = AnimController.GetAnimState(CharacterAnimationController.AnimSlot.ANIM_STATE_1);
 
             if (prevState != null)
             {
                 if (prevState.name != PreviousAnim.name)
                 {
-                    AnimController.SetAnimState(PreviousAnim.name, 1, PreviousWrapMode);
+                    AnimController.SetAnimState(PreviousAnim.name, CharacterAnimationController.AnimSlot.ANIM_STATE_1, PreviousWrapMode);
                 }
             }
             else
             {
-                AnimController.SetAnimState(PreviousAnim.name, 1, PreviousWrapMode);
+                AnimController.SetAnimState(PreviousAnim.name, CharacterAnimationController.AnimSlot.ANIM_STATE_1, PreviousWrapMode);
             }
         }
         else
         {
-            AnimationState prevState = AnimController.GetAnimState(1);
+            AnimationState prevState = AnimController.GetAnimState(CharacterAnimationController.AnimSlot.ANIM_STATE_1);
             
             if (prevState != null)
             {
-                AnimController.RemoveAnimState(1);
+                AnimController.RemoveAnimState(CharacterAnimationController.AnimSlot.ANIM_STATE_1);
             }
         }
 
-        AnimationState currState = AnimController.GetAnimState(2);
+        AnimationState currState = AnimController.GetAnimState(CharacterAnimationController.AnimSlot.ANIM_STATE_2);
 
         if (currState.name != Anim.name)
         {
-            currState = AnimController.SetAnimState(Anim.name, 2, wrapMode);
+            currState = AnimController.SetAnimState(Anim.name, CharacterAnimationController.AnimSlot.ANIM_STATE_2, wrapMode);
         }
         if (currState.wrapMode != wrapMode)
         {
