@@ -542,12 +542,12 @@ public class Hotspot : MonoBehaviour
                         if (ItemActions.TryGetValue(SaveGameManager.GetInstance().GetCurrentData().GetSelectedInventoryItemType(), out ItemAction) == true)
                         {
                             RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, 
-                                                                      ItemAction, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                                                                      ItemAction, CrossPlatformInput.GetVirtualInputPosition());
                         }
                         else
                         {
                             RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, 
-                                                                      null, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                                                                      null, CrossPlatformInput.GetVirtualInputPosition());
                         }
                     }
 					if (Controls == ProfileManager.ControlType.Controller)
@@ -596,11 +596,11 @@ public class Hotspot : MonoBehaviour
                     HotspotAction ItemAction = null;
                     if (ItemActions.TryGetValue(SaveGameManager.GetInstance().GetCurrentData().GetSelectedInventoryItemType(), out ItemAction) == true)
                     {
-                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, ItemAction, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, ItemAction, CrossPlatformInput.GetVirtualInputPosition());
                     }
                     else
                     {
-                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, null, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, null, CrossPlatformInput.GetVirtualInputPosition());
                     }
 				}
 			}
@@ -632,11 +632,11 @@ public class Hotspot : MonoBehaviour
                     HotspotAction ItemAction = null;
                     if (ItemActions.TryGetValue(SaveGameManager.GetInstance().GetCurrentData().GetSelectedInventoryItemType(), out ItemAction) == true)
                     {
-                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, ItemAction, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, ItemAction, CrossPlatformInput.GetVirtualInputPosition());
                     }
                     else
                     {
-                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, null, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                        RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, null, CrossPlatformInput.GetVirtualInputPosition());
                     }
                 }
 			}
@@ -675,11 +675,11 @@ public class Hotspot : MonoBehaviour
                 HotspotAction ItemAction = null;
                 if (ItemActions.TryGetValue(SaveGameManager.GetInstance().GetCurrentData().GetSelectedInventoryItemType(), out ItemAction) == true)
                 {
-                    RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, ItemAction, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                    RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, ItemAction, CrossPlatformInput.GetVirtualInputPosition());
                 }
                 else
                 {
-                    RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, null, (Vector2)CrossPlatformInput.GetVirtualInputPosition());
+                    RadialMenuPanel.GetInstance().Open(this, null, FromInventoryPanel, ExamineAction, UseAction, SpeakAction, TakeAction, null, CrossPlatformInput.GetVirtualInputPosition());
                 }
             }
         }
