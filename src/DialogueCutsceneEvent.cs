@@ -84,8 +84,7 @@ public class DialogueCutsceneEvent : USEventBase
     private string GetNameOfAnimation(string FullPath)
     {
         int LastFind = FullPath.LastIndexOf("/");
-        string S = FullPath.Substring(LastFind + 1, (FullPath.Length - ( LastFind + 1)));
-        return S;
+        return FullPath.Substring(LastFind + 1, (FullPath.Length - ( LastFind + 1)));
     }
 
     private void PreloadLipSync()
@@ -329,7 +328,7 @@ public class DialogueCutsceneEvent : USEventBase
 
     private void EnsureCharacterManagerSetup()
     {
-        CharacterManager CM = CharacterManager.GetInstance();
+        CharacterManager.GetInstance();
     }
 
     private void EnsureTalkingHeadWoken()
