@@ -104,13 +104,13 @@ public class InventoryPanel : MonoBehaviour {
 
 		BounceItemHashtable = new Hashtable ();
 		BounceItemHashtable.Add ("amount", new Vector3 (1.5f, 1.5f, 1.5f));
-		BounceItemHashtable.Add ("time", (float)0.25);
+		BounceItemHashtable.Add ("time", 0.25f);
 		BounceItemHashtable.Add ("easetype", iTween.EaseType.easeInOutBounce);
 		BounceItemHashtable.Add ("looptype", iTween.LoopType.pingPong);
 
 		ZoomLoopHashtable = new Hashtable ();
 		ZoomLoopHashtable.Add ("amount", new Vector3 (2.5f, 2.5f, 2.5f));
-		ZoomLoopHashtable.Add ("time", (float)0.25);
+		ZoomLoopHashtable.Add ("time", 0.25f);
 		ZoomLoopHashtable.Add ("easetype", iTween.EaseType.easeInOutSine);
 		ZoomLoopHashtable.Add ("looptype", iTween.LoopType.pingPong);
 	}

@@ -300,7 +300,7 @@ public class InventoryScreenPanel : MonoBehaviour
 	
 	public void Close()
 	{
-		Close((HotspotAction) null);
+		Close(null);
 	}
 	
 	/// <summary>

@@ -305,7 +305,7 @@ public class LoadSavePanel : MonoBehaviour
 		{
 			StartCoroutine( FinishOpeningDeleteScreen(0.5f, bDel) );
 
-			AnimatePosition.Do( Items[i].gameObject, EZAnimation.ANIM_MODE.To, ((Component)Items[0]).transform.localPosition, EZAnimation.backOut, 0.25f, 0 );
+			AnimatePosition.Do( Items[i].gameObject, EZAnimation.ANIM_MODE.To, Items[0].transform.localPosition, EZAnimation.backOut, 0.25f, 0 );
 		}
 		else
 		{

@@ -1313,7 +1313,7 @@ public class MainMenuSettings : MonoBehaviour {
 	Vector2 GetResolution(int i, bool b)
 	{
 		Resolution Res = this.Res[i];
-		Vector2 V = new Vector2((float)Res.width, (float)Res.height);
+		Vector2 V = new Vector2(Res.width, Res.height);
 		
 		return V;
 	}
