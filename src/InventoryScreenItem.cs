@@ -132,8 +132,7 @@ public class InventoryScreenItem : MonoBehaviour
 	
 	public bool CanBeUsedWith(InventoryScreenItem I)
 	{
-		bool Temp = ItemActions.ContainsKey(I.Item);
-		return Temp;
+		return ItemActions.ContainsKey(I.Item);
 	}
 	
 	public HotspotAction GetAction(HotspotAction.ActionType A)
