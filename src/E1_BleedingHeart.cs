@@ -54,9 +54,9 @@ public class E1_BleedingHeart : MonoBehaviour
 				BleedingHeartSpot.EnableHotspot(false);
 				ToggleFlag = false;
 				
-				Transform Offscreen = PointManager.GetInstance().FindPoint("BleedingHeartSitPoint");								
-				this.transform.position = Offscreen.position;				
-				GetComponent<Character>().SetTruePosition(Offscreen.position);						
+				Transform SitPoint = PointManager.GetInstance().FindPoint("BleedingHeartSitPoint");								
+				this.transform.position = SitPoint.position;				
+				GetComponent<Character>().SetTruePosition(SitPoint.position);						
 			}
 		}
 		else
@@ -77,9 +77,9 @@ public class E1_BleedingHeart : MonoBehaviour
 			}
 			else
 			{
-				Transform Offscreen = PointManager.GetInstance().FindPoint("BleedingHeartSitPoint");								
-				this.transform.position = Offscreen.position;				
-				GetComponent<Character>().SetTruePosition(Offscreen.position);						
+				Transform SitPoint = PointManager.GetInstance().FindPoint("BleedingHeartSitPoint");								
+				this.transform.position = SitPoint.position;				
+				GetComponent<Character>().SetTruePosition(SitPoint.position);						
 			}
 		}
 	}

@@ -54,9 +54,9 @@ public class E1_ColdWarWarrior : MonoBehaviour
 				ColdWarWarriorSpot.EnableHotspot(false);
 				ToggleFlag = false;
 				
-				Transform Offscreen = PointManager.GetInstance().FindPoint("IcemanSitPoint");								
-				this.transform.position = Offscreen.position;				
-				GetComponent<Character>().SetTruePosition(Offscreen.position);						
+				Transform SitPoint = PointManager.GetInstance().FindPoint("IcemanSitPoint");								
+				this.transform.position = SitPoint.position;				
+				GetComponent<Character>().SetTruePosition(SitPoint.position);						
 			}
 		}
 		else
@@ -77,9 +77,9 @@ public class E1_ColdWarWarrior : MonoBehaviour
 			}
 			else
 			{
-				Transform Offscreen = PointManager.GetInstance().FindPoint("IcemanSitPoint");								
-				this.transform.position = Offscreen.position;				
-				GetComponent<Character>().SetTruePosition(Offscreen.position);						
+				Transform SitPoint = PointManager.GetInstance().FindPoint("IcemanSitPoint");								
+				this.transform.position = SitPoint.position;				
+				GetComponent<Character>().SetTruePosition(SitPoint.position);						
 			}
 		}
 	}
