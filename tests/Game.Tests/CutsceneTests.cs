@@ -123,13 +123,9 @@ public class CutsceneTests
 			PlaySoundEffect Effect = Event<PlaySoundEffect>(S, 0.5f, 1);
 			Effect.Effect = Gong = AudioTests.Effect("Gong", 1f);
 			Effect.Volume = 0.5f;
-			Drape = new GameObject("Curtain").AddComponent<Curtain>();
-			Drape.Bones = new Transform[3];
-			for (int i = 0; i < 3; i++)
-				(Drape.Bones[i] = new GameObject("Bone" + i).transform).parent = Drape.transform;
+			Drape = CutsceneTests.Drape("Curtain");
 			// Half-second bones would open on frame times: these pass a bone between two frames.
 			Drape.TotalTime = 1.1f;
-			Drape.SoundEffect = AudioTests.Effect("Swish", 1f);
 			Event<CurtainOpenCutsceneEvent>(S, 1, 1).MyCurtain = Drape;
 		});
 		TwirlEffect Twirl = Closeup.GetComponent<TwirlEffect>();
